@@ -70,12 +70,10 @@ namespace Portals.ObroLin.API.Analytics
             return Ok();
         }
 
-        /// <summary>
-        /// The route id is not bound; only Id in the body selects the item, so the two can differ.
-        /// </summary>
         [HttpPut("detail-item/{id}")]
-        public async Task<IActionResult> IncrementDetailItemViews([FromBody] IncrementDetailItemViewsCommand command)
+        public async Task<IActionResult> IncrementDetailItemViews(Guid id, [FromBody] IncrementDetailItemViewsCommand command)
         {
+            command.Id = id;
             var dbset = _dbContext.Set<DetailItemViews>();
             var today = Clock.Today;
             // Matching on operation type as well as item and date means each operation type gets

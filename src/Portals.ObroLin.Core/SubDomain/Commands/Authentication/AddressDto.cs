@@ -1,0 +1,14 @@
+namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
+{
+    public class AddressDto
+    {
+        public string Phone { get; set; }
+        public string Fax { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public int CountryId { get; set; }
+        public int StateId { get; set; }
+        public string CityName { get; set; }
+        public string ZipCode { get; set; }
+    }
+}

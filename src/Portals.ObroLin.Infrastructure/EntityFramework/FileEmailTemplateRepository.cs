@@ -1,0 +1,18 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Portals.ObroLin.Core.Communication.Repositories;
+
+namespace Portals.ObroLin.Infrastructure.EntityFramework
+{
+    /// <summary>
+    /// Templates are the files EmailTemplates/&lt;name&gt;.html copied beside the program.
+    /// </summary>
+    public class FileEmailTemplateRepository : IEmailTemplateRepository
+    {
+        public Task<string> GetByNameAsync(string name)
+        {
+            return File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "EmailTemplates", name + ".html"));
+        }
+    }
+}
