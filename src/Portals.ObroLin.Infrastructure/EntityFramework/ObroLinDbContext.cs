@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
@@ -6,7 +9,10 @@ using Microsoft.EntityFrameworkCore;
 using Portals.ObroLin.Core.Analytics;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Companies.Entities;
+using Portals.ObroLin.Core.Logging;
+using Portals.ObroLin.SharedKernel.Domain.Entities;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
+using Portals.ObroLin.SharedKernel.Timing;
 
 namespace Portals.ObroLin.Infrastructure.EntityFramework
 {
@@ -22,8 +28,28 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<ProductQuoteViews> ProductQuoteViews { get; set; }
         public DbSet<EngineeringProposalViews> EngineeringProposalViews { get; set; }
         public DbSet<DetailItemViews> DetailItemViews { get; set; }
+        public DbSet<AutoHistory> AutoHistories { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
+
+        /// <summary>
+        /// Every save (the EF overloads and the unit of work's end here) records, in the same save, an AutoHistory row
+        /// for each added, modified or deleted entity, the tracker's view counters left out.
+        /// </summary>
+        public override Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
+        {
+            var histories = ChangeTracker.Entries<Entity>()
+                .Where(entry => entry.State is EntityState.Added or EntityState.Modified or EntityState.Deleted && entry.Entity is not (ViewCounter or AutoHistory))
+                .Select(entry => new AutoHistory
+                {
+                    RowId = entry.Entity.Id, TableName = entry.Metadata.GetTableName(), Kind = entry.State, Created = Clock.Now,
+                    Changed = JsonSerializer.Serialize(entry.Properties.ToDictionary(property => property.Metadata.Name, property => property.CurrentValue))
+                })
+                .ToList();
+            AutoHistories.AddRange(histories);
+
+            return base.SaveChangesAsync(acceptAllChangesOnSuccess, cancellationToken);
+        }
 
         protected override void OnModelCreating(ModelBuilder builder)
         {

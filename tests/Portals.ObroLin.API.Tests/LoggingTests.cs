@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Text.Json;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.DependencyInjection;
+using Portals.ObroLin.Core.Authentication.Entities;
+using Portals.ObroLin.Core.Companies.Entities;
+using Portals.ObroLin.Infrastructure.EntityFramework;
+using Xunit;
+
+namespace Portals.ObroLin.API.Tests
+{
+    [Collection("api")]
+    public class LoggingTests
+    {
+        private readonly ApiFactory _factory;
+
+        public LoggingTests(ApiFactory factory) => _factory = factory;
+
+        private static async Task<JsonElement> History(HttpClient client, object filters)
+        {
+            var response = await client.SendAsync(new HttpRequestMessage(HttpMethod.Get, "api/auto-history") {Content = JsonContent.Create(filters)});
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return await response.Content.ReadFromJsonAsync<JsonElement>();
+        }
+
+        [Fact]
+        public async Task TodayLogsForAdminOnly()
+        {
+            var admin = await _factory.SignInAsync();
+            Assert.Contains(await admin.GetFromJsonAsync<string[]>("api/logs"), line => line.Contains("Created token for user"));
+
+            using var scope = _factory.Services.CreateScope();
+            var user = new User {Email = $"{Guid.NewGuid():N}@test.local", FirstName = "F", LastName = "L", EmailConfirmed = true};
+            user.UserName = user.Email;
+            await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "Passw0rd!");
+            var client = await _factory.SignInAsync(user.Email, "Passw0rd!");
+            Assert.Equal(HttpStatusCode.Forbidden, (await client.GetAsync("api/logs")).StatusCode);
+        }
+
+        [Fact]
+        public async Task ChangesAreRecorded()
+        {
+            using var scope = _factory.Services.CreateScope();
+            var context = scope.ServiceProvider.GetRequiredService<ObroLinDbContext>();
+            var company = new Company {Name = "History"};
+            context.Add(company);
+            await context.SaveChangesAsync();
+            company.Name = "History 2";
+            await context.SaveChangesAsync(default);
+            context.Remove(company);
+            await context.SaveChangesAsync();
+
+            var admin = await _factory.SignInAsync();
+            await admin.PutAsync($"api/tracker/project/{company.Id}", null);
+            var rows = (await History(admin, new {tableName = "Companies", rowId = company.Id})).EnumerateArray().ToList();
+            Assert.Equal(new[] {2, 3, 4}, rows.Select(row => row.GetProperty("kind").GetInt32()));
+            Assert.Contains("History 2", rows[1].GetProperty("changed").GetString());
+            Assert.Empty((await History(admin, new {tableName = "ProjectViews"})).EnumerateArray());
+            Assert.True((await History(admin, new { })).GetArrayLength() >= 3);
+        }
+    }
+}
