@@ -9,6 +9,7 @@ using Microsoft.EntityFrameworkCore;
 using Portals.ObroLin.Core.Analytics;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Companies.Entities;
+using Portals.ObroLin.Core.EngineeringProposals;
 using Portals.ObroLin.Core.Logging;
 using Portals.ObroLin.SharedKernel.Domain.Entities;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
@@ -29,6 +30,8 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<EngineeringProposalViews> EngineeringProposalViews { get; set; }
         public DbSet<DetailItemViews> DetailItemViews { get; set; }
         public DbSet<AutoHistory> AutoHistories { get; set; }
+        public DbSet<EngineeringProposal> EngineeringProposals { get; set; }
+        public DbSet<WorkInProgressReport> WorkInProgressReports { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
 
@@ -58,6 +61,8 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
             builder.Entity<User>().OwnsOne(user => user.Address);
             builder.Entity<User>().Navigation(user => user.Company).AutoInclude();
             builder.Entity<UserInvitation>().Navigation(invitation => invitation.User).AutoInclude();
+            builder.Entity<EngineeringProposal>().Navigation(proposal => proposal.AssignedTo).AutoInclude();
+            builder.Entity<WorkInProgressReport>().OwnsMany(report => report.Lines, lines => lines.ToJson());
         }
     }
 }
