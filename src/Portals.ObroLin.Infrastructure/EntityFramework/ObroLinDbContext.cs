@@ -31,6 +31,10 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
 
             builder.Entity<User>().OwnsOne(user => user.Address);
             builder.Entity<User>().Navigation(user => user.Company).AutoInclude();
+            builder.Entity<User>().HasMany(user => user.Roles).WithMany().UsingEntity<IdentityUserRole<Guid>>(
+                userRole => userRole.HasOne<IdentityRole<Guid>>().WithMany().HasForeignKey(r => r.RoleId),
+                userRole => userRole.HasOne<User>().WithMany().HasForeignKey(r => r.UserId));
+            builder.Entity<User>().Navigation(user => user.Roles).AutoInclude();
             builder.Entity<UserInvitation>().Navigation(invitation => invitation.User).AutoInclude();
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.AspNetCore.Identity;
 using Portals.ObroLin.Core.Authentication.ValueObjects;
 using Portals.ObroLin.Core.Companies.Entities;
@@ -21,5 +22,6 @@ namespace Portals.ObroLin.Core.Authentication.Entities
         public bool IsCompanyAdmin { get; set; }
         public DateTime CreationDate { get; set; }
         public Address Address { get; set; }
+        public ICollection<IdentityRole<Guid>> Roles { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Portals.ObroLin.Core.Authentication.Entities;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.Authentication
@@ -26,7 +27,8 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Authentication
             {
                 Id = user.Id, Email = user.Email, FirstName = user.FirstName, LastName = user.LastName, Title = user.Title,
                 CompanyId = user.CompanyId, CompanyName = user.Company?.Name, IsEnabled = user.IsEnabled, EmailConfirmed = user.EmailConfirmed,
-                IsInvestor = user.IsInvestor, IsCompanyAdmin = user.IsCompanyAdmin, IsPolicyAgreedOn = user.IsPolicyAgreedOn
+                IsInvestor = user.IsInvestor, IsCompanyAdmin = user.IsCompanyAdmin, IsPolicyAgreedOn = user.IsPolicyAgreedOn,
+                Roles = user.Roles?.Select(role => role.Name).ToList()
             };
         }
     }
