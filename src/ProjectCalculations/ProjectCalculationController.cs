@@ -9,17 +9,13 @@ using Microsoft.Extensions.Logging;
 using Portals.ObroLin.Application;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Communication.Repositories;
-using Portals.ObroLin.Core.Communication.ValueObjects;
 using Portals.ObroLin.Core.ProjectCalcuations;
 using Portals.ObroLin.Core.SubDomain.Queries.ProjectCalculations;
-using Portals.ObroLin.Core.Trades;
-using Portals.ObroLin.Core.Trades.Queries;
 using Portals.ObroLin.Infrastructure.EntityFramework;
 using Portals.ObroLin.SharedKernel.Authentication;
 using Portals.ObroLin.SharedKernel.Communication.Email;
 using Portals.ObroLin.SharedKernel.Domain.Entities;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
-using Portals.ObroLin.SharedKernel.Domain.Repositories.Sorting;
 using Portals.ObroLin.SharedKernel.Extensions;
 using Portals.ObroLin.SharedKernel.Jobs;
 

@@ -1,11 +1,16 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.ChangeTracking;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Portals.ObroLin.Core.Analytics;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Companies.Entities;
+using Portals.ObroLin.Core.ProjectCalcuations;
+using Portals.ObroLin.SharedKernel.Domain.Entities;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
 
 namespace Portals.ObroLin.Infrastructure.EntityFramework
@@ -22,6 +27,15 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<ProductQuoteViews> ProductQuoteViews { get; set; }
         public DbSet<EngineeringProposalViews> EngineeringProposalViews { get; set; }
         public DbSet<DetailItemViews> DetailItemViews { get; set; }
+        public DbSet<ProjectCalculation> ProjectCalculations { get; set; }
+        public DbSet<ProjectCalculationUser> ProjectCalculationUsers { get; set; }
+        public DbSet<OwnerSection> OwnerSections { get; set; }
+        public DbSet<GCSection> GCSections { get; set; }
+        public DbSet<FactorySection> FactorySections { get; set; }
+        public DbSet<SiteAndSubSection> SiteAndSubSections { get; set; }
+        public DbSet<OtherSection> OtherSections { get; set; }
+        public DbSet<TradeSelection> TradeSelections { get; set; }
+        public DbSet<PropertyBluePrint> PropertyBluePrints { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
 
@@ -32,6 +46,26 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
             builder.Entity<User>().OwnsOne(user => user.Address);
             builder.Entity<User>().Navigation(user => user.Company).AutoInclude();
             builder.Entity<UserInvitation>().Navigation(invitation => invitation.User).AutoInclude();
+
+            // A calculation's sections and parties (one UserInvitation table) hang on it one to one and go with it;
+            // every Property of a section is one JSON column.
+            builder.Entity<ProjectCalculation>().Navigation(pc => pc.Creator).AutoInclude();
+            builder.Entity<ProjectCalculation>().OwnsOne(pc => pc.CalculationResult);
+            builder.Entity<ProjectCalculation>().Navigation(pc => pc.CalculationResult).IsRequired();
+            builder.Entity<GCSection>().HasMany(s => s.TradesSelections).WithOne().IsRequired();
+            builder.Entity<GCSection>().Navigation(s => s.TradesSelections).AutoInclude();
+            foreach (var navigation in typeof(ProjectCalculation).GetProperties().Where(p => p.PropertyType.IsSubclassOf(typeof(Entity))))
+            {
+                builder.Entity<ProjectCalculation>().HasOne(navigation.PropertyType, navigation.Name).WithOne()
+                    .HasForeignKey(navigation.PropertyType, navigation.Name + "CalculationId").IsRequired();
+                builder.Entity<ProjectCalculation>().Navigation(navigation.Name).AutoInclude();
+                foreach (var property in Section.PropertiesOf(navigation.PropertyType))
+                {
+                    var converter = (ValueConverter) Activator.CreateInstance(typeof(PropertyJsonConverter<>).MakeGenericType(property.PropertyType.GetGenericArguments()));
+                    builder.Entity(navigation.PropertyType).Property(property.Name)
+                        .HasConversion(converter, (ValueComparer) converter.GetType().GetProperty("Comparer").GetValue(converter));
+                }
+            }
         }
     }
 }

@@ -1,0 +1,19 @@
+namespace Portals.ObroLin.Core.ProjectCalcuations
+{
+    /// <summary>
+    /// The result stored with a calculation when it is saved.
+    /// </summary>
+    public class CalculationResult
+    {
+        public CalculationResult(double? totalAnticipatedTimeSavings, decimal? totalCostSaving, decimal? totalAcceleratedRevenue)
+        {
+            TotalAnticipatedTimeSavings = totalAnticipatedTimeSavings;
+            TotalCostSaving = totalCostSaving;
+            TotalAcceleratedRevenue = totalAcceleratedRevenue;
+        }
+
+        public double? TotalAnticipatedTimeSavings { get; private set; }
+        public decimal? TotalCostSaving { get; private set; }
+        public decimal? TotalAcceleratedRevenue { get; private set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Portals.ObroLin.Core.ProjectCalcuations
+{
+    public enum ProjectCalculationActors
+    {
+        None,
+        Creator,
+        Owner,
+        GC,
+        Factory,
+        Admin
+    }
+}

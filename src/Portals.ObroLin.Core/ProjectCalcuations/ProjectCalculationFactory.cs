@@ -1,0 +1,6 @@
+namespace Portals.ObroLin.Core.ProjectCalcuations
+{
+    public class ProjectCalculationFactory : ProjectCalculationUser
+    {
+    }
+}
