@@ -6,6 +6,7 @@ using Microsoft.EntityFrameworkCore;
 using Portals.ObroLin.Core.Analytics;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Companies.Entities;
+using Portals.ObroLin.Core.DetailLibrary.Entities;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
 
 namespace Portals.ObroLin.Infrastructure.EntityFramework
@@ -22,6 +23,10 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<ProductQuoteViews> ProductQuoteViews { get; set; }
         public DbSet<EngineeringProposalViews> EngineeringProposalViews { get; set; }
         public DbSet<DetailItemViews> DetailItemViews { get; set; }
+        public DbSet<Category> Categories { get; set; }
+        public DbSet<DetailItem> DetailItems { get; set; }
+        public DbSet<DetailItemFavorite> DetailItemFavorites { get; set; }
+        public DbSet<DetailItemDownload> DetailItemDownloads { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
 
