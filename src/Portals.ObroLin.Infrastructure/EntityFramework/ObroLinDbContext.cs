@@ -7,6 +7,7 @@ using Portals.ObroLin.Core.Analytics;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Companies.Entities;
 using Portals.ObroLin.Core.DetailLibrary.Entities;
+using Portals.ObroLin.Core.Projects;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
 
 namespace Portals.ObroLin.Infrastructure.EntityFramework
@@ -27,6 +28,7 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<DetailItem> DetailItems { get; set; }
         public DbSet<DetailItemFavorite> DetailItemFavorites { get; set; }
         public DbSet<DetailItemDownload> DetailItemDownloads { get; set; }
+        public DbSet<Project> Projects { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
 
@@ -37,6 +39,9 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
             builder.Entity<User>().OwnsOne(user => user.Address);
             builder.Entity<User>().Navigation(user => user.Company).AutoInclude();
             builder.Entity<UserInvitation>().Navigation(invitation => invitation.User).AutoInclude();
+            builder.Entity<Project>().Navigation(project => project.AssignedTo).AutoInclude();
+            builder.Entity<Project>().Navigation(project => project.OtherAssignees).AutoInclude();
+            builder.Entity<ProjectAssignee>().Navigation(assignee => assignee.User).AutoInclude();
         }
     }
 }
