@@ -28,12 +28,12 @@ namespace Portals.ObroLin.API.Tests
             return Id((await Get(client, $"api/library?term={name}")).Single());
         }
 
-        private async Task<HttpClient> SignInNewUser()
+        internal static async Task<HttpClient> SignInNewUser(ApiFactory factory)
         {
-            using var scope = _factory.Services.CreateScope();
+            using var scope = factory.Services.CreateScope();
             var email = $"{Guid.NewGuid():N}@test.local";
             await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(new User {Email = email, UserName = email, FirstName = "F", LastName = "L", EmailConfirmed = true}, "Passw0rd!");
-            return await _factory.SignInAsync(email, "Passw0rd!");
+            return await factory.SignInAsync(email, "Passw0rd!");
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task FavoritesOfEachUser()
         {
-            var (admin, user) = (await _factory.SignInAsync(), await SignInNewUser());
+            var (admin, user) = (await _factory.SignInAsync(), await SignInNewUser(_factory));
             var term = Guid.NewGuid().ToString("N");
             var (id, other) = (await AddItem(admin, term + "a"), await AddItem(admin, term + "b"));
             await admin.PutAsync($"api/library/{id}/favorite", null);
@@ -86,7 +86,7 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task DownloadsOfTheUser()
         {
-            var client = await SignInNewUser();
+            var client = await SignInNewUser(_factory);
             var id = await AddItem(client, Guid.NewGuid().ToString("N"), filePath: "physical/x.txt");
             var item = await (await client.PutAsync($"api/library/{id}/download", null)).Content.ReadFromJsonAsync<JsonElement>();
             Assert.Equal("physical/x.txt", item.GetProperty("filePath").GetString());

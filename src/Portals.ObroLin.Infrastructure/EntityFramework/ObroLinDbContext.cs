@@ -7,6 +7,8 @@ using Portals.ObroLin.Core.Analytics;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Companies.Entities;
 using Portals.ObroLin.Core.DetailLibrary.Entities;
+using Portals.ObroLin.Core.ProductQuotes;
+using Portals.ObroLin.Core.Products;
 using Portals.ObroLin.Core.Projects;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
 
@@ -29,6 +31,9 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<DetailItemFavorite> DetailItemFavorites { get; set; }
         public DbSet<DetailItemDownload> DetailItemDownloads { get; set; }
         public DbSet<Project> Projects { get; set; }
+        public DbSet<ProductCategory> ProductCategories { get; set; }
+        public DbSet<Product> Products { get; set; }
+        public DbSet<ProductQuote> ProductQuotes { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
 
