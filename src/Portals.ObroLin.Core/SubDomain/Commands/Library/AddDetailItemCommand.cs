@@ -16,6 +16,20 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Library
         public string FilePath { get; set; }
         public string FileName { get; set; }
         public string FileType { get; set; }
+
+        /// <summary>
+        /// Copies the values onto the item (on create and on update).
+        /// </summary>
+        public DetailItem ApplyTo(DetailItem item)
+        {
+            item.Name = Name;
+            item.Description = Description;
+            item.CategoryId = CategoryId;
+            item.FilePath = FilePath;
+            item.FileName = FileName;
+            item.FileType = FileType;
+            return item;
+        }
     }
 
     public class AddDetailItemCommandHandler : IRequestHandler<AddDetailItemCommand, Guid>
@@ -29,11 +43,7 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Library
 
         public async Task<Guid> Handle(AddDetailItemCommand request, CancellationToken cancellationToken)
         {
-            var item = new DetailItem
-            {
-                Name = request.Name, Description = request.Description, CategoryId = request.CategoryId, FilePath = request.FilePath,
-                FileName = request.FileName, FileType = request.FileType, CreationDate = Clock.Now
-            };
+            var item = request.ApplyTo(new DetailItem {CreationDate = Clock.Now});
             _context.DetailItems.Add(item);
             await _context.SaveChangesAsync();
             return item.Id;
