@@ -14,6 +14,10 @@ using Portals.ObroLin.Core.Companies.Entities;
 using Portals.ObroLin.Core.EngineeringProposals;
 using Portals.ObroLin.Core.Logging;
 using Portals.ObroLin.Core.ProjectCalcuations;
+using Portals.ObroLin.Core.DetailLibrary.Entities;
+using Portals.ObroLin.Core.ProductQuotes;
+using Portals.ObroLin.Core.Products;
+using Portals.ObroLin.Core.Projects;
 using Portals.ObroLin.SharedKernel.Domain.Entities;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
 using Portals.ObroLin.SharedKernel.Timing;
@@ -44,6 +48,14 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<OtherSection> OtherSections { get; set; }
         public DbSet<TradeSelection> TradeSelections { get; set; }
         public DbSet<PropertyBluePrint> PropertyBluePrints { get; set; }
+        public DbSet<Category> Categories { get; set; }
+        public DbSet<DetailItem> DetailItems { get; set; }
+        public DbSet<DetailItemFavorite> DetailItemFavorites { get; set; }
+        public DbSet<DetailItemDownload> DetailItemDownloads { get; set; }
+        public DbSet<Project> Projects { get; set; }
+        public DbSet<ProductCategory> ProductCategories { get; set; }
+        public DbSet<Product> Products { get; set; }
+        public DbSet<ProductQuote> ProductQuotes { get; set; }
 
         public Task<int> SaveChangesAsync() => base.SaveChangesAsync();
 
@@ -99,6 +111,9 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
                         .HasConversion(converter, (ValueComparer) converter.GetType().GetProperty("Comparer").GetValue(converter));
                 }
             }
+            builder.Entity<Project>().Navigation(project => project.AssignedTo).AutoInclude();
+            builder.Entity<Project>().Navigation(project => project.OtherAssignees).AutoInclude();
+            builder.Entity<ProjectAssignee>().Navigation(assignee => assignee.User).AutoInclude();
         }
     }
 }
