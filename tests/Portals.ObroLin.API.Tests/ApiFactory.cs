@@ -1,12 +1,17 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using Portals.ObroLin.Core.Authentication.Entities;
 using Xunit;
 
 namespace Portals.ObroLin.API.Tests
@@ -18,6 +23,7 @@ namespace Portals.ObroLin.API.Tests
     {
         public const string AdminEmail = "admin@obrolin.local";
         public const string AdminPassword = "Admin123!";
+        public const string Password = "Passw0rd!";
         private readonly string _database = Path.Combine(Path.GetTempPath(), $"obrolin-{Guid.NewGuid():N}.db");
 
         protected override void ConfigureWebHost(IWebHostBuilder builder)
@@ -34,6 +40,36 @@ namespace Portals.ObroLin.API.Tests
             var token = (await response.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("access_token").GetString();
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
             return client;
+        }
+
+        /// <summary>
+        /// A new user with a unique email, confirmed, with Password, made as setup says.
+        /// </summary>
+        public async Task<User> CreateUserAsync(Action<User> setup = null)
+        {
+            var user = new User {Email = $"{Guid.NewGuid():N}@test.local", FirstName = "F", LastName = "L", EmailConfirmed = true};
+            user.UserName = user.Email;
+            setup?.Invoke(user);
+            using var scope = Services.CreateScope();
+            Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, Password)).Succeeded);
+            return user;
+        }
+
+        public async Task<HttpClient> SignInNewUserAsync() => await SignInAsync((await CreateUserAsync()).Email, Password);
+
+        /// <summary>
+        /// The first group of pattern in a mail to that address in the pickup folder (its .eml files are quoted-printable).
+        /// </summary>
+        public static async Task<string> MailAsync(string to, string pattern)
+        {
+            for (var i = 0; i < 100; i++, await Task.Delay(100))
+            {
+                var match = Directory.Exists("emails") ? Directory.GetFiles("emails").Select(f => File.ReadAllText(f).Replace("=\r\n", "").Replace("=3D", "="))
+                    .Where(text => text.Contains(to)).Select(text => Regex.Match(text, pattern)).FirstOrDefault(m => m.Success) : null;
+                if (match != null) return Uri.UnescapeDataString(match.Groups[1].Value);
+            }
+
+            throw new TimeoutException(to);
         }
 
         protected override void Dispose(bool disposing)

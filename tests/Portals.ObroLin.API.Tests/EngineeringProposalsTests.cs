@@ -21,15 +21,6 @@ namespace Portals.ObroLin.API.Tests
 
         public EngineeringProposalsTests(ApiFactory factory) => _factory = factory;
 
-        private async Task<User> CreateUser(Guid? companyId = null)
-        {
-            using var scope = _factory.Services.CreateScope();
-            var user = new User {Email = $"{Guid.NewGuid():N}@test.local", FirstName = "Eng", LastName = "Ineer", EmailConfirmed = true, CompanyId = companyId};
-            user.UserName = user.Email;
-            Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "Passw0rd!")).Succeeded);
-            return user;
-        }
-
         private async Task<Guid> Create(string projectName, decimal value, Guid? assignedToId = null, int status = 0)
         {
             var id = await (await _factory.CreateClient().PostAsJsonAsync("api/engineering-proposals", new {firstName = "F", projectName, value, assignedToId})).Content.ReadFromJsonAsync<Guid>();
@@ -58,7 +49,7 @@ namespace Portals.ObroLin.API.Tests
             await admin.PutAsJsonAsync($"api/engineering-proposals/{id}", new {projectName = "Tower B", value = 20});
             Assert.Equal(20, (await admin.GetFromJsonAsync<JsonElement>($"api/engineering-proposals/{id}")).GetProperty("value").GetDecimal());
 
-            var user = await _factory.SignInAsync((await CreateUser()).Email, "Passw0rd!");
+            var user = await _factory.SignInNewUserAsync();
             Assert.Equal(HttpStatusCode.Forbidden, (await user.PutAsJsonAsync($"api/engineering-proposals/{id}/status", new {status = 2})).StatusCode);
             Assert.Equal(2, (await (await admin.PutAsJsonAsync($"api/engineering-proposals/{id}/status", new {status = 2})).Content.ReadFromJsonAsync<JsonElement>()).GetProperty("status").GetInt32());
 
@@ -71,11 +62,11 @@ namespace Portals.ObroLin.API.Tests
         public async Task WorkInProgressAndItsReports()
         {
             var project = $"WIP {Guid.NewGuid():N}";
-            await Create(project, 7.5m, (await CreateUser()).Id, 1);
+            await Create(project, 7.5m, (await _factory.CreateUserAsync()).Id, 1);
             var client = _factory.CreateClient();
             var wip = await (await client.PostAsJsonAsync("api/engineering-proposals/wip", new { })).Content.ReadFromJsonAsync<JsonElement>();
             var lines = wip.GetProperty("lines").EnumerateArray().ToList();
-            Assert.Contains(lines, l => l.GetProperty("projectName").GetString() == project && l.GetProperty("engineer").GetString() == "Eng Ineer");
+            Assert.Contains(lines, l => l.GetProperty("projectName").GetString() == project && l.GetProperty("engineer").GetString() == "F L");
             Assert.Equal(lines.Sum(l => l.GetProperty("value").GetDecimal()), wip.GetProperty("total").GetDecimal());
 
             var report = await (await client.PostAsJsonAsync("api/wip-report", new {name = project})).Content.ReadFromJsonAsync<JsonElement>();
@@ -97,8 +88,8 @@ namespace Portals.ObroLin.API.Tests
                 await context.SaveChangesAsync();
             }
 
-            var first = await CreateUser(company.Id);
-            var second = await CreateUser(company.Id);
+            var first = await _factory.CreateUserAsync(u => u.CompanyId = company.Id);
+            var second = await _factory.CreateUserAsync(u => u.CompanyId = company.Id);
             await Create("P1", 1, first.Id);
             await Create("P2", 2, first.Id, 2);
             await Create("P3", 4, second.Id, 1);

@@ -28,14 +28,6 @@ namespace Portals.ObroLin.API.Tests
             return Id((await Get(client, $"api/library?term={name}")).Single());
         }
 
-        internal static async Task<HttpClient> SignInNewUser(ApiFactory factory)
-        {
-            using var scope = factory.Services.CreateScope();
-            var email = $"{Guid.NewGuid():N}@test.local";
-            await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(new User {Email = email, UserName = email, FirstName = "F", LastName = "L", EmailConfirmed = true}, "Passw0rd!");
-            return await factory.SignInAsync(email, "Passw0rd!");
-        }
-
         [Fact]
         public async Task CategoriesCrud()
         {
@@ -70,7 +62,7 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task FavoritesOfEachUser()
         {
-            var (admin, user) = (await _factory.SignInAsync(), await SignInNewUser(_factory));
+            var (admin, user) = (await _factory.SignInAsync(), await _factory.SignInNewUserAsync());
             var term = Guid.NewGuid().ToString("N");
             var (id, other) = (await AddItem(admin, term + "a"), await AddItem(admin, term + "b"));
             await admin.PutAsync($"api/library/{id}/favorite", null);
@@ -86,7 +78,7 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task DownloadsOfTheUser()
         {
-            var client = await SignInNewUser(_factory);
+            var client = await _factory.SignInNewUserAsync();
             var id = await AddItem(client, Guid.NewGuid().ToString("N"), filePath: "physical/x.txt");
             var item = await (await client.PutAsync($"api/library/{id}/download", null)).Content.ReadFromJsonAsync<JsonElement>();
             Assert.Equal("physical/x.txt", item.GetProperty("filePath").GetString());

@@ -34,11 +34,7 @@ namespace Portals.ObroLin.API.Tests
             var admin = await _factory.SignInAsync();
             Assert.Contains(await admin.GetFromJsonAsync<string[]>("api/logs"), line => line.Contains("Created token for user"));
 
-            using var scope = _factory.Services.CreateScope();
-            var user = new User {Email = $"{Guid.NewGuid():N}@test.local", FirstName = "F", LastName = "L", EmailConfirmed = true};
-            user.UserName = user.Email;
-            await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "Passw0rd!");
-            var client = await _factory.SignInAsync(user.Email, "Passw0rd!");
+            var client = await _factory.SignInNewUserAsync();
             Assert.Equal(HttpStatusCode.Forbidden, (await client.GetAsync("api/logs")).StatusCode);
         }
 

@@ -52,7 +52,7 @@ namespace Portals.ObroLin.API.Tests
             var admin = await _factory.SignInAsync();
             await admin.PutAsJsonAsync($"api/product-quotes/{id}", new {projectName = "R", value = 7.5m});
             await admin.PutAsJsonAsync($"api/product-quotes/{id}/status", new {status = 2});
-            var user = await LibraryTests.SignInNewUser(_factory);
+            var user = await _factory.SignInNewUserAsync();
             Assert.Equal(HttpStatusCode.Forbidden, (await user.PutAsJsonAsync($"api/product-quotes/{id}/status", new {status = 3})).StatusCode);
 
             var quote = (await user.GetFromJsonAsync<JsonElement[]>("api/product-quotes")).Single(q => Id(q) == id);

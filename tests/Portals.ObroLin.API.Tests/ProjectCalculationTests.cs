@@ -26,11 +26,8 @@ namespace Portals.ObroLin.API.Tests
 
         private async Task<(User User, HttpClient Client)> NewUser()
         {
-            using var scope = _factory.Services.CreateScope();
-            var user = new User {Email = Email(), FirstName = "F", LastName = "L", EmailConfirmed = true};
-            user.UserName = user.Email;
-            await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "Passw0rd!");
-            return (user, await _factory.SignInAsync(user.Email, "Passw0rd!"));
+            var user = await _factory.CreateUserAsync();
+            return (user, await _factory.SignInAsync(user.Email, ApiFactory.Password));
         }
 
         private static string Email() => $"{Guid.NewGuid():N}@test.local";
@@ -73,21 +70,6 @@ namespace Portals.ObroLin.API.Tests
 
         private static JsonElement At(JsonElement json, string path) => path.Split('.').Aggregate(json, (e, name) => e.GetProperty(name));
 
-        private static async Task<string> Mail(string to)
-        {
-            for (var i = 0; i < 50; i++)
-            {
-                    await Task.Delay(100);
-                var mail = Directory.Exists("emails") ? Directory.GetFiles("emails").Select(File.ReadAllText).FirstOrDefault(m => m.Contains(to)) : null;
-                if (mail != null)
-                {
-                    return mail.Replace("=\r\n", "").Replace("=3D", "=");
-                }
-            }
-
-            return "";
-        }
-
         private T InScope<T>(Func<ObroLinDbContext, T> action)
         {
             using var scope = _factory.Services.CreateScope();
@@ -124,10 +106,10 @@ namespace Portals.ObroLin.API.Tests
             var (user, _) = await NewUser();
             var email = Email();
             var id = await Create(admin, ("ownerInfo", new {userId = user.Id}), ("gcInfo", Invited(email)));
-            Assert.Contains($"project-calc/edit/{id}", await Mail(user.Email));
+            Assert.Equal(id.ToString(), await ApiFactory.MailAsync(user.Email, "project-calc/edit/([\\w-]+)"));
             var invitation = InScope(c => c.UserInvitations.OfType<ProjectCalculationGC>().Single(i => i.Email == email));
             Assert.Null(invitation.UserId);
-            Assert.Contains($"auth/complete-registration/{invitation.Token}", await Mail(email));
+            Assert.Equal(invitation.Token, await ApiFactory.MailAsync(email, "auth/complete-registration/(\\w+)"));
             Assert.Equal(937900m, InScope(c => c.ProjectCalculations.Find(id).CalculationResult.TotalCostSaving));
             Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsJsonAsync("api/project-calc", Input(("isFullSubmission", true)))).StatusCode);
         }
@@ -172,7 +154,7 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal("Renamed", At(pc, "ownerInfo.lastName").GetString());
             Assert.Equal(JsonValueKind.Null, pc.GetProperty("gcInfo").ValueKind);
             Assert.Equal(factory.Id, At(pc, "factoryInfo.id").GetGuid());
-            Assert.Contains($"project-calc/edit/{id}", await Mail(factory.Email));
+            Assert.Equal(id.ToString(), await ApiFactory.MailAsync(factory.Email, "project-calc/edit/([\\w-]+)"));
         }
 
         [Fact]

@@ -23,19 +23,6 @@ namespace Portals.ObroLin.API.Tests
 
         public StartAndSignInTests(ApiFactory factory) => _factory = factory;
 
-        private async Task<User> CreateUser(bool confirmed = true, bool? enabled = null, CompanyType? type = null, bool investor = false)
-        {
-            using var scope = _factory.Services.CreateScope();
-            var user = new User
-            {
-                Email = $"{Guid.NewGuid():N}@test.local", FirstName = "F", LastName = "L", EmailConfirmed = confirmed, IsEnabled = enabled,
-                IsInvestor = investor, IsCompanyAdmin = investor, Company = type == null ? null : new Company {Name = "C", CompanyType = type.Value}
-            };
-            user.UserName = user.Email;
-            Assert.True((await scope.ServiceProvider.GetRequiredService<UserManager<User>>().CreateAsync(user, "Passw0rd!")).Succeeded);
-            return user;
-        }
-
         private static async Task<JsonElement> Token(HttpClient client, object body)
         {
             var response = await client.PostAsJsonAsync("api/Token", body);
@@ -56,8 +43,8 @@ namespace Portals.ObroLin.API.Tests
 
             async Task<HttpResponseMessage> Post(string email, string password) => await client.PostAsJsonAsync("api/Token", new {grantType = 1, email, password});
             Assert.Equal(HttpStatusCode.Unauthorized, (await Post(ApiFactory.AdminEmail, "wrong")).StatusCode);
-            Assert.Equal(HttpStatusCode.Unauthorized, (await Post((await CreateUser(enabled: false)).Email, "Passw0rd!")).StatusCode);
-            var unconfirmed = await Post((await CreateUser(confirmed: false)).Email, "Passw0rd!");
+            Assert.Equal(HttpStatusCode.Unauthorized, (await Post((await _factory.CreateUserAsync(u => u.IsEnabled = false)).Email, ApiFactory.Password)).StatusCode);
+            var unconfirmed = await Post((await _factory.CreateUserAsync(u => u.EmailConfirmed = false)).Email, ApiFactory.Password);
             Assert.Equal(HttpStatusCode.BadRequest, unconfirmed.StatusCode);
             Assert.True((await unconfirmed.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("emailNotConfirmed").GetBoolean());
             var empty = await Post("", "x");
@@ -71,7 +58,7 @@ namespace Portals.ObroLin.API.Tests
             var admin = await _factory.SignInAsync();
             Assert.Equal(ApiFactory.AdminEmail, Read(await Token(admin, new {grantType = 2})).Claims.First(c => c.Type.EndsWith("emailaddress")).Value);
 
-            var user = await CreateUser();
+            var user = await _factory.CreateUserAsync();
             var impersonated = await Token(admin, new {grantType = 3, impersonatedUserId = user.Id, imperosnatingEmail = ApiFactory.AdminEmail});
             Assert.True(impersonated.GetProperty("is_impersonate").GetBoolean());
             Assert.Equal(user.Id.ToString(), Read(impersonated).Claims.First(c => c.Type == "user_id").Value);
@@ -86,8 +73,8 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task PolicyAgreementAndCompanyRoles()
         {
-            var user = await CreateUser(type: CompanyType.EngineeringPartner, investor: true);
-            var client = await _factory.SignInAsync(user.Email, "Passw0rd!");
+            var user = await _factory.CreateUserAsync(u => (u.Company, u.IsInvestor, u.IsCompanyAdmin) = (new Company {Name = "C", CompanyType = CompanyType.EngineeringPartner}, true, true));
+            var client = await _factory.SignInAsync(user.Email, ApiFactory.Password);
             var roles = Read(await Token(client, new {grantType = 2})).Claims.Select(c => c.Value).ToList();
             Assert.Contains("engineering-partner", roles);
             Assert.Contains("investor", roles);

@@ -24,26 +24,13 @@ namespace Portals.ObroLin.API.Tests
 
         private static string NewEmail() => $"{Guid.NewGuid():N}@test.local";
 
-        // The pickup folder's .eml files are quoted-printable.
-        private static async Task<string> Mail(string email, string pattern)
-        {
-            for (var i = 0; i < 100; i++, await Task.Delay(100))
-            {
-                var match = Directory.Exists("emails") ? Directory.GetFiles("emails").Select(f => File.ReadAllText(f).Replace("=\r\n", "").Replace("=3D", "="))
-                    .Where(text => text.Contains(email)).Select(text => Regex.Match(text, pattern)).FirstOrDefault(m => m.Success) : null;
-                if (match != null) return Uri.UnescapeDataString(match.Groups[1].Value);
-            }
-
-            throw new TimeoutException(email);
-        }
-
         private static async Task<JsonElement> Get(HttpClient client, string url) => await client.GetFromJsonAsync<JsonElement>(url);
 
         private static async Task<(Guid Id, string Token)> Invite(HttpClient admin, string email, Guid? companyId = null)
         {
             var body = new {email, firstName = "Ann", lastName = "Lee", companyId, roles = new[] {"product-lead-manager"}};
             Assert.Equal(HttpStatusCode.OK, (await admin.PostAsJsonAsync("api/user", body)).StatusCode);
-            return ((await Get(admin, $"api/user/mini?term={email}"))[0].GetProperty("id").GetGuid(), await Mail(email, "complete-registration/(\\w+)"));
+            return ((await Get(admin, $"api/user/mini?term={email}"))[0].GetProperty("id").GetGuid(), await ApiFactory.MailAsync(email, "complete-registration/(\\w+)"));
         }
 
         private async Task<HttpStatusCode> Complete(string token, string confirm = Pw) => (await _factory.CreateClient()
@@ -112,7 +99,7 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal(HttpStatusCode.UnprocessableEntity, (await admin.PutAsJsonAsync($"api/user/{Guid.NewGuid()}/confirm-email", new { })).StatusCode);
 
             await admin.PutAsJsonAsync("api/user/forgot-password", new {email});
-            var code = await Mail(email, "reset-password\\?code=([^&]+)&email=");
+            var code = await ApiFactory.MailAsync(email, "reset-password\\?code=([^&]+)&email=");
             await admin.PutAsJsonAsync("api/user/reset-password", new {email, code, password = "Reset0pw!", confirmPassword = "Reset0pw!"});
             await _factory.SignInAsync(email, "Reset0pw!");
         }
