@@ -1,6 +1,6 @@
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
-    public class FactorySectionInput
+    public class FactorySectionInput : Section
     {
         public SectionOwnership Ownership { get; set; }
         public Property<string> FactoryState { get; set; }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
-    public class GCSectionInput
+    public class GCSectionInput : Section
     {
         public SectionOwnership Ownership { get; set; }
         public Property<string> ProjectState { get; set; }
@@ -19,6 +19,6 @@ namespace Portals.ObroLin.Core.ProjectCalcuations
         public Property<double> HoursPerBid { get; set; }
         public Property<int> RFIsPerSub { get; set; }
         public Property<int> CostPerFRI { get; set; }
-        public List<TradeSelection> TradesSelections { get; set; }
+        public List<TradeSelection> TradesSelections { get; set; } = new List<TradeSelection>();
     }
 }

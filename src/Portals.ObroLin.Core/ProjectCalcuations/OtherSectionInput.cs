@@ -1,6 +1,6 @@
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
-    public class OtherSectionInput
+    public class OtherSectionInput : Section
     {
         public Property<int> TotalTrucksRequiredDropshipMaterailsTraditional { get; set; }
         public Property<int> TotalTrucksRequiredForPanelInstall { get; set; }

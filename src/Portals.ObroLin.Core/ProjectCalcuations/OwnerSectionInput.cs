@@ -1,6 +1,6 @@
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
-    public class OwnerSectionInput
+    public class OwnerSectionInput : Section
     {
         public SectionOwnership Ownership { get; set; }
         public Property<double> LandCost { get; set; }

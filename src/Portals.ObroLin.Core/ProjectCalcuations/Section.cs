@@ -8,7 +8,7 @@ using Portals.ObroLin.SharedKernel.Domain.Entities;
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
     /// <summary>
-    /// Base of the five sections: defaults and updates go by property name, through reflection.
+    /// Base of the five section inputs, and through them of the sections: defaults and updates go by property name, through reflection.
     /// </summary>
     public abstract class Section : Entity
     {

@@ -1,6 +1,6 @@
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
-    public class SiteAndSubSectionInput
+    public class SiteAndSubSectionInput : Section
     {
         public Property<double> TraditionalEstimatedCostPerSQFT { get; set; }
         public Property<int> CrewSizeForTraditionalInstall { get; set; }
