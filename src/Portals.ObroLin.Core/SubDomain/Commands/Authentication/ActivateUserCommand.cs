@@ -19,7 +19,7 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
         public Guid Id { get; }
     }
 
-    public class ActivateUserCommandHandler : IRequestHandler<ActivateUserCommand, CommandResult>
+    public class ActivateUserCommandHandler : IRequestHandler<ActivateUserCommand, CommandResult>, IRequestHandler<DeactivateUserCommand, CommandResult>
     {
         private readonly UserManager<User> _userManager;
 
@@ -28,10 +28,14 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
             _userManager = userManager;
         }
 
-        public async Task<CommandResult> Handle(ActivateUserCommand request, CancellationToken cancellationToken)
+        public Task<CommandResult> Handle(ActivateUserCommand request, CancellationToken cancellationToken) => SetEnabled(request.Id, true);
+
+        public Task<CommandResult> Handle(DeactivateUserCommand request, CancellationToken cancellationToken) => SetEnabled(request.Id, false);
+
+        private async Task<CommandResult> SetEnabled(Guid id, bool enabled)
         {
-            var user = await _userManager.FindByIdAsync(request.Id.ToString()) ?? throw new UserException("User not found");
-            user.IsEnabled = true;
+            var user = await _userManager.FindByIdAsync(id.ToString()) ?? throw new UserException("User not found");
+            user.IsEnabled = enabled;
             await _userManager.UpdateAsync(user);
             return CommandResult.Success();
         }

@@ -1,40 +1,14 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Threading;
-using System.Threading.Tasks;
 using MediatR;
-using Microsoft.EntityFrameworkCore;
 using Portals.ObroLin.Core.DetailLibrary.Entities;
-using Portals.ObroLin.Infrastructure.EntityFramework;
-using Portals.ObroLin.SharedKernel.Authentication;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.Library
 {
     /// <summary>
-    /// The items the signed-in user downloaded, each once.
+    /// Handled with GetFavoritesQuery.
     /// </summary>
     public class GetDownloadssQuery : IRequest<List<DetailItem>>
     {
         public FilterParams FilterParams { get; set; }
-    }
-
-    public class GetDownloadssQueryHandler : IRequestHandler<GetDownloadssQuery, List<DetailItem>>
-    {
-        private readonly ObroLinDbContext _context;
-        private readonly ICurrentUserIdentity _currentUserIdentity;
-
-        public GetDownloadssQueryHandler(ObroLinDbContext context, ICurrentUserIdentity currentUserIdentity)
-        {
-            _context = context;
-            _currentUserIdentity = currentUserIdentity;
-        }
-
-        public Task<List<DetailItem>> Handle(GetDownloadssQuery request, CancellationToken cancellationToken)
-        {
-            var userId = Guid.Parse(_currentUserIdentity.User.Id);
-            var items = _context.DetailItems.Where(item => _context.DetailItemDownloads.Any(d => d.DetailItemId == item.Id && d.UserId == userId));
-            return FilterParams.Apply(items, request.FilterParams).ToListAsync(cancellationToken);
-        }
     }
 }

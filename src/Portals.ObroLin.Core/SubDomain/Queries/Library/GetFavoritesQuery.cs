@@ -19,7 +19,10 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
         public FilterParams FilterParams { get; set; }
     }
 
-    public class GetFavoritesQueryHandler : IRequestHandler<GetFavoritesQuery, List<DetailItem>>
+    /// <summary>
+    /// Also answers GetDownloadssQuery.
+    /// </summary>
+    public class GetFavoritesQueryHandler : IRequestHandler<GetFavoritesQuery, List<DetailItem>>, IRequestHandler<GetDownloadssQuery, List<DetailItem>>
     {
         private readonly ObroLinDbContext _context;
         private readonly ICurrentUserIdentity _currentUserIdentity;
@@ -34,6 +37,16 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
         {
             var userId = Guid.Parse(_currentUserIdentity.User.Id);
             var items = _context.DetailItems.Where(item => _context.DetailItemFavorites.Any(f => f.DetailItemId == item.Id && f.UserId == userId));
+            return FilterParams.Apply(items, request.FilterParams).ToListAsync(cancellationToken);
+        }
+
+        /// <summary>
+        /// The items the signed-in user downloaded, each once.
+        /// </summary>
+        public Task<List<DetailItem>> Handle(GetDownloadssQuery request, CancellationToken cancellationToken)
+        {
+            var userId = Guid.Parse(_currentUserIdentity.User.Id);
+            var items = _context.DetailItems.Where(item => _context.DetailItemDownloads.Any(d => d.DetailItemId == item.Id && d.UserId == userId));
             return FilterParams.Apply(items, request.FilterParams).ToListAsync(cancellationToken);
         }
     }
