@@ -22,7 +22,7 @@ namespace Portals.ObroLin.API.Tests
 
         private static Guid Id(JsonElement element) => element.GetProperty("id").GetGuid();
 
-        private static async Task<Guid> AddItem(HttpClient client, string name, Guid categoryId = default, string filePath = null)
+        internal static async Task<Guid> AddItem(HttpClient client, string name, Guid categoryId = default, string filePath = null)
         {
             await client.PostAsJsonAsync("api/library", new {name, categoryId, filePath});
             return Id((await Get(client, $"api/library?term={name}")).Single());

@@ -63,7 +63,7 @@ namespace Portals.ObroLin.API.Tests
             return input;
         }
 
-        private static async Task<Guid> Create(HttpClient client, params (string, object)[] parties)
+        internal static async Task<Guid> Create(HttpClient client, params (string, object)[] parties)
         {
             var response = await client.PostAsJsonAsync("api/project-calc", Input(parties.Append(("projectName", "P")).Append(("isFullSubmission", true)).ToArray()));
             return (await response.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetGuid();

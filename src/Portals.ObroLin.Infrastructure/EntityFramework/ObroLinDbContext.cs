@@ -39,6 +39,7 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
         public DbSet<AutoHistory> AutoHistories { get; set; }
         public DbSet<EngineeringProposal> EngineeringProposals { get; set; }
         public DbSet<WorkInProgressReport> WorkInProgressReports { get; set; }
+        public DbSet<AnalyticsReport> AnalyticsReports { get; set; }
         public DbSet<ProjectCalculation> ProjectCalculations { get; set; }
         public DbSet<ProjectCalculationUser> ProjectCalculationUsers { get; set; }
         public DbSet<OwnerSection> OwnerSections { get; set; }
