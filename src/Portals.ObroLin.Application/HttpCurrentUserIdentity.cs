@@ -5,9 +5,6 @@ using Portals.ObroLin.SharedKernel.Authentication;
 
 namespace Portals.ObroLin.Application
 {
-    /// <summary>
-    /// The signed-in user of the current request, read from the token's claims.
-    /// </summary>
     public class HttpCurrentUserIdentity : ICurrentUserIdentity
     {
         private readonly IHttpContextAccessor _httpContextAccessor;

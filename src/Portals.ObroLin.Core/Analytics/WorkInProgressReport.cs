@@ -6,9 +6,6 @@ using Portals.ObroLin.SharedKernel.Domain.Entities;
 
 namespace Portals.ObroLin.Core.Analytics
 {
-    /// <summary>
-    /// The work-in-progress lines as they were when the report was saved.
-    /// </summary>
     public class WorkInProgressReport : Entity
     {
         public string Name { get; set; }

@@ -2,9 +2,6 @@ using Portals.ObroLin.Core.Shared;
 
 namespace Portals.ObroLin.Core.EngineeringProposals
 {
-    /// <summary>
-    /// One proposal in progress, as a work-in-progress report shows it.
-    /// </summary>
     public class WorkInProgressLine
     {
         public string ProjectName { get; set; }

@@ -1,8 +1,5 @@
 namespace Portals.ObroLin.Core.ProjectCalcuations
 {
-    /// <summary>
-    /// The result stored with a calculation when it is saved.
-    /// </summary>
     public class CalculationResult
     {
         public CalculationResult(double? totalAnticipatedTimeSavings, decimal? totalCostSaving, decimal? totalAcceleratedRevenue)

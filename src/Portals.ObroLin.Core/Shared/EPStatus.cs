@@ -1,8 +1,5 @@
 namespace Portals.ObroLin.Core.Shared
 {
-    /// <summary>
-    /// Workflow status shared by engineering proposals and product quotes.
-    /// </summary>
     public enum EPStatus
     {
         New,

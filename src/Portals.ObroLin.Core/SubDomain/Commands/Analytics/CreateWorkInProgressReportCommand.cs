@@ -8,9 +8,6 @@ using Portals.ObroLin.SharedKernel.Timing;
 
 namespace Portals.ObroLin.Core.SubDomain.Commands.Analytics
 {
-    /// <summary>
-    /// Saves the work-in-progress lines of this moment under a name.
-    /// </summary>
     public class CreateWorkInProgressReportCommand : IRequest<WorkInProgressReport>
     {
         public string Name { get; set; }

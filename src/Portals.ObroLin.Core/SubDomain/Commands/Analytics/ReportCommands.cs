@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MediatR;
@@ -23,11 +22,15 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Analytics
         public DateTime To { get; set; }
     }
 
-    public class CreateReportCommandHandler(ObroLinDbContext context) : IRequestHandler<CreateReportCommand, AnalyticsReport>
+    public class CreateReportCommandHandler : IRequestHandler<CreateReportCommand, AnalyticsReport>
     {
+        private readonly ObroLinDbContext _context;
+
+        public CreateReportCommandHandler(ObroLinDbContext context) => _context = context;
+
         public async Task<AnalyticsReport> Handle(CreateReportCommand request, CancellationToken cancellationToken)
         {
-            Task<int> Count<T>() where T : class => context.Set<T>().CountAsync(
+            Task<int> Count<T>() where T : class => _context.Set<T>().CountAsync(
                 e => EF.Property<DateTime>(e, "CreationDate") >= request.From && EF.Property<DateTime>(e, "CreationDate") <= request.To, cancellationToken);
             var report = new AnalyticsReport
             {
@@ -35,8 +38,8 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Analytics
                 ProductQuotes = await Count<ProductQuote>(), EngineeringProposals = await Count<EngineeringProposal>(),
                 ProjectCalculations = await Count<ProjectCalculation>(), LibraryItems = await Count<DetailItem>(), CreationDate = Clock.Now
             };
-            context.Add(report);
-            await context.SaveChangesAsync(cancellationToken);
+            _context.Add(report);
+            await _context.SaveChangesAsync(cancellationToken);
 
             return report;
         }
@@ -50,14 +53,5 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Analytics
         public DeleteReportCommand(Guid id) => Id = id;
 
         public Guid Id { get; }
-    }
-
-    public class DeleteReportCommandHandler(ObroLinDbContext context) : IRequestHandler<DeleteReportCommand, bool>
-    {
-        public async Task<bool> Handle(DeleteReportCommand request, CancellationToken cancellationToken)
-        {
-            context.RemoveRange(context.AnalyticsReports.Where(report => report.Id == request.Id));
-            return await context.SaveChangesAsync(cancellationToken) > 0;
-        }
     }
 }

@@ -3,9 +3,6 @@ using Portals.ObroLin.Core.EngineeringProposals;
 
 namespace Portals.ObroLin.Core.SubDomain.Commands.EngineeringProposals
 {
-    /// <summary>
-    /// The values a proposal is created and updated with.
-    /// </summary>
     public abstract class EngineeringProposalCommand
     {
         public string FirstName { get; set; }

@@ -17,9 +17,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Library
         public string FileName { get; set; }
         public string FileType { get; set; }
 
-        /// <summary>
-        /// Copies the values onto the item (on create and on update).
-        /// </summary>
         public DetailItem ApplyTo(DetailItem item)
         {
             item.Name = Name;

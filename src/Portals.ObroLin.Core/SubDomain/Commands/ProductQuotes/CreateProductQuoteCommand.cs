@@ -20,9 +20,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.ProductQuotes
         public string ProjectName { get; set; }
         public decimal Value { get; set; }
 
-        /// <summary>
-        /// Copies the values onto the quote (on create and on update).
-        /// </summary>
         public ProductQuote ApplyTo(ProductQuote quote)
         {
             quote.ProductId = ProductId;

@@ -52,9 +52,14 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Analytics
     /// <summary>
     /// CreationDate is read by name; the periods are those of users-data.
     /// </summary>
-    public abstract class AnalyticsHandler(ObroLinDbContext context)
+    public abstract class AnalyticsHandler
     {
-        protected readonly ObroLinDbContext Context = context;
+        protected readonly ObroLinDbContext Context;
+
+        protected AnalyticsHandler(ObroLinDbContext context)
+        {
+            Context = context;
+        }
 
         protected Task<List<DateTime>> Dates<T>() where T : class => Context.Set<T>().Select(e => EF.Property<DateTime>(e, "CreationDate")).ToListAsync();
 
@@ -75,12 +80,16 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Analytics
         protected static ChartsDto Series(IEnumerable<ViewCounter> views) => Series<ChartsDto>(views.Select(v => (v.Date, (decimal) v.Count)));
     }
 
-    public class GetOverallStatsQueryHandler(ObroLinDbContext context) : AnalyticsHandler(context), IRequestHandler<GetOverallStatsQuery<User>, OverallStatsDto>,
+    public class GetOverallStatsQueryHandler : AnalyticsHandler, IRequestHandler<GetOverallStatsQuery<User>, OverallStatsDto>,
         IRequestHandler<GetOverallStatsQuery<Project, ProjectOverallDto>, ProjectOverallDto>, IRequestHandler<GetOverallStatsQuery<ProductQuote, ProjectOverallDto>, ProjectOverallDto>,
         IRequestHandler<GetOverallStatsQuery<EngineeringProposal, ProjectOverallDto>, ProjectOverallDto>,
         IRequestHandler<GetOverallStatsQuery<ProjectCalculation, ProjectCalculationOverallDto>, ProjectCalculationOverallDto>,
         IRequestHandler<GetOverallStatsQuery<DetailItem, LibraryOverallDto>, LibraryOverallDto>
     {
+        public GetOverallStatsQueryHandler(ObroLinDbContext context) : base(context)
+        {
+        }
+
         public Task<OverallStatsDto> Handle(GetOverallStatsQuery<User> request, CancellationToken token) => Overall(request);
 
         public Task<ProjectOverallDto> Handle(GetOverallStatsQuery<Project, ProjectOverallDto> request, CancellationToken token) => Overall(request, Context.ProjectViews);
@@ -125,12 +134,16 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Analytics
         }
     }
 
-    public class GetAnalyticsChartQueryHandler(ObroLinDbContext context) : AnalyticsHandler(context), IRequestHandler<GetAnalyticsChartQuery<User>, ChartsDto>,
+    public class GetAnalyticsChartQueryHandler : AnalyticsHandler, IRequestHandler<GetAnalyticsChartQuery<User>, ChartsDto>,
         IRequestHandler<GetAnalyticsChartQuery<Project, ProjectChartsDto>, ProjectChartsDto>, IRequestHandler<GetAnalyticsChartQuery<ProductQuote, ProjectChartsDto>, ProjectChartsDto>,
         IRequestHandler<GetAnalyticsChartQuery<EngineeringProposal, ProjectChartsDto>, ProjectChartsDto>,
         IRequestHandler<GetAnalyticsChartQuery<ProjectCalculation, ProjectCalculationChartsDto>, ProjectCalculationChartsDto>,
         IRequestHandler<GetAnalyticsChartQuery<DetailItem, LibraryChartsDto>, LibraryChartsDto>, IRequestHandler<GetEngineeringProposalsValueAnalyticsChartQuery, ChartsDto>
     {
+        public GetAnalyticsChartQueryHandler(ObroLinDbContext context) : base(context)
+        {
+        }
+
         public Task<ChartsDto> Handle(GetAnalyticsChartQuery<User> request, CancellationToken token) => Chart(request);
 
         public Task<ProjectChartsDto> Handle(GetAnalyticsChartQuery<Project, ProjectChartsDto> request, CancellationToken token) => Chart(request, Context.ProjectViews);
@@ -169,11 +182,15 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Analytics
         }
     }
 
-    public class GetDataByCreationDateQueryHandler(ObroLinDbContext context) : AnalyticsHandler(context), IRequestHandler<GetDataByCreationDateQuery<ProjectDto>, ResultOfDataSpread<ProjectDto>>,
+    public class GetDataByCreationDateQueryHandler : AnalyticsHandler, IRequestHandler<GetDataByCreationDateQuery<ProjectDto>, ResultOfDataSpread<ProjectDto>>,
         IRequestHandler<GetDataByCreationDateQuery<ProductQuoteDto>, ResultOfDataSpread<ProductQuoteDto>>,
         IRequestHandler<GetDataByCreationDateQuery<EngineeringProposalDto>, ResultOfDataSpread<EngineeringProposalDto>>,
         IRequestHandler<GetDataByCreationDateQuery<MiniProjectCalculationDto>, ResultOfDataSpread<MiniProjectCalculationDto>>
     {
+        public GetDataByCreationDateQueryHandler(ObroLinDbContext context) : base(context)
+        {
+        }
+
         public Task<ResultOfDataSpread<ProjectDto>> Handle(GetDataByCreationDateQuery<ProjectDto> request, CancellationToken token) => Data<Project, ProjectDto>(ProjectDto.FromDomain);
 
         public Task<ResultOfDataSpread<ProductQuoteDto>> Handle(GetDataByCreationDateQuery<ProductQuoteDto> request, CancellationToken token) =>
@@ -189,8 +206,12 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Analytics
             Spread((await Context.Set<T>().ToListAsync()).Select(e => (Context.Entry(e).Property<DateTime>("CreationDate").CurrentValue, map(e))));
     }
 
-    public class GetAnalyticsReportsHandler(ObroLinDbContext context) : AnalyticsHandler(context), IRequestHandler<GetAnalyticsReports, List<AnalyticsReport>>
+    public class GetAnalyticsReportsHandler : AnalyticsHandler, IRequestHandler<GetAnalyticsReports, List<AnalyticsReport>>
     {
+        public GetAnalyticsReportsHandler(ObroLinDbContext context) : base(context)
+        {
+        }
+
         public Task<List<AnalyticsReport>> Handle(GetAnalyticsReports request, CancellationToken token) => Context.AnalyticsReports.ToListAsync(token);
     }
 }

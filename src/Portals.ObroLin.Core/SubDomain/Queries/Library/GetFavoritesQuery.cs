@@ -11,9 +11,6 @@ using Portals.ObroLin.SharedKernel.Authentication;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.Library
 {
-    /// <summary>
-    /// The signed-in user's favorite items.
-    /// </summary>
     public class GetFavoritesQuery : IRequest<List<DetailItem>>
     {
         public FilterParams FilterParams { get; set; }

@@ -10,9 +10,6 @@ using Portals.ObroLin.Infrastructure.EntityFramework;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.Logging
 {
-    /// <summary>
-    /// Both filters are optional.
-    /// </summary>
     public class GetAutoHistoryQuery : IRequest<List<AutoHistory>>
     {
         public string TableName { get; set; }

@@ -18,7 +18,10 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Products
         public Guid? ParentCategoryId { get; set; }
     }
 
-    public class GetProductCategoriesQueryHandler : IRequestHandler<GetProductCategoriesQuery, List<ProductCategory>>
+    /// <summary>
+    /// Also answers GetProductsQuery.
+    /// </summary>
+    public class GetProductCategoriesQueryHandler : IRequestHandler<GetProductCategoriesQuery, List<ProductCategory>>, IRequestHandler<GetProductsQuery, List<Product>>
     {
         private readonly ObroLinDbContext _context;
 
@@ -30,6 +33,11 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Products
         public Task<List<ProductCategory>> Handle(GetProductCategoriesQuery request, CancellationToken cancellationToken)
         {
             return _context.ProductCategories.Where(category => category.ParentCategoryId == request.ParentCategoryId).ToListAsync(cancellationToken);
+        }
+
+        public Task<List<Product>> Handle(GetProductsQuery request, CancellationToken cancellationToken)
+        {
+            return _context.Products.Where(product => request.CategoryId == null || product.CategoryId == request.CategoryId).ToListAsync(cancellationToken);
         }
     }
 }

@@ -9,9 +9,6 @@ using Portals.ObroLin.Infrastructure.EntityFramework;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.Dashboards.EngineerPerformance
 {
-    /// <summary>
-    /// For each user of a company, the proposals assigned to them.
-    /// </summary>
     public class Get
     {
         public class Query : IRequest<List<EngineerPerformanceDto>>
