@@ -13,10 +13,8 @@ using Portals.ObroLin.Core.SubDomain.Queries.Analytics;
 using Portals.ObroLin.Core.SubDomain.Queries.Authentication;
 using Portals.ObroLin.Core.SubDomain.Queries.EngineeringProposals;
 using Portals.ObroLin.Core.SubDomain.Queries.ProductQuotes;
-using Portals.ObroLin.Core.SubDomain.Queries.ProjectCalculations;
 using Portals.ObroLin.Core.SubDomain.Queries.Projects;
 using Portals.ObroLin.SharedKernel.Domain.Repositories;
-using Portals.ObroLin.SharedKernel.Exceptions;
 using Portals.ObroLin.SharedKernel.Extensions;
 using Portals.ObroLin.SharedKernel.Timing;
 

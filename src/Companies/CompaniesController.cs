@@ -6,7 +6,6 @@ using MediatR;
 using Microsoft.AspNetCore.Mvc;
 using Portals.ObroLin.Core.SubDomain.Commands.Companies;
 using Portals.ObroLin.Core.SubDomain.Queries.Companies;
-using Portals.ObroLin.Core.SubDomain.Queries.Requests;
 using Portals.ObroLin.SharedKernel.Domain.CQRS;
 
 namespace Portals.ObroLin.API.Companies

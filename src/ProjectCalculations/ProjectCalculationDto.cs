@@ -1,7 +1,6 @@
 using Portals.ObroLin.Core.ProjectCalcuations;
 using System;
 using System.Collections.Generic;
-using Portals.ObroLin.SharedKernel.Domain.Entities;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.SubDomain.Queries.Authentication;
 using Portals.ObroLin.Core.SubDomain.Queries.ProjectCalculations;

@@ -1,8 +1,6 @@
 using System;
 using Portals.ObroLin.Core.ProjectCalcuations;
-using Portals.ObroLin.Core.SubDomain.Queries.ProjectCalculations;
 using FluentValidation;
-using Portals.ObroLin.Core.Authentication.Entities;
 
 namespace Portals.ObroLin.API.ProjectCalculations
 {

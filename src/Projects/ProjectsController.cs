@@ -2,7 +2,6 @@ using MediatR;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.Core.Projects;
 using Portals.ObroLin.Core.SubDomain.Commands.Projects;
 using Portals.ObroLin.Core.SubDomain.Queries.Projects;

@@ -1,4 +1,3 @@
-using Portals.ObroLin.Core.SubDomain.Commands.Authentication;
 
 namespace Portals.ObroLin.API.Authentication.Dtos
 {
