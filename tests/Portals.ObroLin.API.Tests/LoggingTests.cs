@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -33,6 +35,8 @@ namespace Portals.ObroLin.API.Tests
 
             var client = await _factory.SignInNewUserAsync();
             Assert.Equal(HttpStatusCode.Forbidden, (await client.GetAsync("api/logs")).StatusCode);
+            File.Delete($"logs/log-{DateTime.Now:yyyyMMdd}.txt");
+            Assert.Empty(await admin.GetFromJsonAsync<string[]>("api/logs"));
         }
 
         [Fact]
@@ -55,6 +59,10 @@ namespace Portals.ObroLin.API.Tests
             Assert.Contains("History 2", rows[1].GetProperty("changed").GetString());
             Assert.Empty((await History(admin, new {tableName = "ProjectViews"})).EnumerateArray());
             Assert.True((await History(admin, new { })).GetArrayLength() >= 3);
+            var user = await _factory.CreateUserAsync();
+            var changed = (await History(admin, new {tableName = "AspNetUsers", rowId = user.Id}))[0].GetProperty("changed").GetString();
+            Assert.Contains(user.Email, changed);
+            Assert.DoesNotContain("PasswordHash", changed);
         }
     }
 }

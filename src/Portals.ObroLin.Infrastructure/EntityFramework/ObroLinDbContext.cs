@@ -62,16 +62,16 @@ namespace Portals.ObroLin.Infrastructure.EntityFramework
 
         /// <summary>
         /// Every save (the EF overloads and the unit of work's end here) records, in the same save, an AutoHistory row
-        /// for each added, modified or deleted entity, the tracker's view counters left out.
+        /// for each added, modified or deleted entity or user, the tracker's view counters left out.
         /// </summary>
         public override Task<int> SaveChangesAsync(bool acceptAllChangesOnSuccess, CancellationToken cancellationToken = default)
         {
-            var histories = ChangeTracker.Entries<Entity>()
-                .Where(entry => entry.State is EntityState.Added or EntityState.Modified or EntityState.Deleted && entry.Entity is not (ViewCounter or AutoHistory))
+            var histories = ChangeTracker.Entries()
+                .Where(entry => entry.State is EntityState.Added or EntityState.Modified or EntityState.Deleted && entry.Entity is (Entity or User) and not (ViewCounter or AutoHistory))
                 .Select(entry => new AutoHistory
                 {
-                    RowId = entry.Entity.Id, TableName = entry.Metadata.GetTableName(), Kind = entry.State, Created = Clock.Now,
-                    Changed = JsonSerializer.Serialize(entry.Properties.ToDictionary(property => property.Metadata.Name, property => property.CurrentValue))
+                    RowId = (Guid) entry.Property("Id").CurrentValue, TableName = entry.Metadata.GetTableName(), Kind = entry.State, Created = Clock.Now,
+                    Changed = JsonSerializer.Serialize(entry.Properties.Where(property => property.Metadata.Name is not ("PasswordHash" or "SecurityStamp" or "ConcurrencyStamp")).ToDictionary(property => property.Metadata.Name, property => property.CurrentValue))
                 })
                 .ToList();
             AutoHistories.AddRange(histories);

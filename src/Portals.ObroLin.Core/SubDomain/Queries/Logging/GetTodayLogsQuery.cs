@@ -16,6 +16,7 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Logging
         {
             // Serilog names the daily file by the local date and keeps it open for writing.
             var path = Path.Combine(Directory.GetCurrentDirectory(), "logs", $"log-{DateTime.Now:yyyyMMdd}.txt");
+            if (!File.Exists(path)) return Array.Empty<string>();
             using var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
 
             return (await reader.ReadToEndAsync(cancellationToken)).Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
