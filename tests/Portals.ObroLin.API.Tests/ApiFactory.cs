@@ -16,9 +16,6 @@ using Xunit;
 
 namespace Portals.ObroLin.API.Tests
 {
-    /// <summary>
-    /// Hosts the program on a temporary SQLite file, in the test's own folder, shared by every test.
-    /// </summary>
     public class ApiFactory : WebApplicationFactory<Program>
     {
         public const string AdminEmail = "admin@obrolin.local";
@@ -42,9 +39,6 @@ namespace Portals.ObroLin.API.Tests
             return client;
         }
 
-        /// <summary>
-        /// A new user with a unique email, confirmed, with Password, made as setup says.
-        /// </summary>
         public async Task<User> CreateUserAsync(Action<User> setup = null)
         {
             var user = new User {Email = $"{Guid.NewGuid():N}@test.local", FirstName = "F", LastName = "L", EmailConfirmed = true};
@@ -57,9 +51,6 @@ namespace Portals.ObroLin.API.Tests
 
         public async Task<HttpClient> SignInNewUserAsync() => await SignInAsync((await CreateUserAsync()).Email, Password);
 
-        /// <summary>
-        /// The first group of pattern in a mail to that address in the pickup folder (its .eml files are quoted-printable).
-        /// </summary>
         public static async Task<string> MailAsync(string to, string pattern)
         {
             for (var i = 0; i < 100; i++, await Task.Delay(100))

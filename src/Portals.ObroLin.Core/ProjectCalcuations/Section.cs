@@ -75,9 +75,6 @@ namespace Portals.ObroLin.Core.ProjectCalcuations
 
         protected static int? Ceiling(double? value) => value.HasValue ? (int) Math.Ceiling(value.Value) : null;
 
-        /// <summary>
-        /// The GC's panelized exterior skin, in sqft.
-        /// </summary>
         protected static double? Skin(ProjectCalculation pc) => pc.GCSection.PanelizedExteriorSkin.Value;
     }
 }

@@ -6,17 +6,11 @@ namespace Portals.ObroLin.Core.ProjectCalcuations
 
         public int? GetFieldInstallAverage() => CranePicksPerHour.Value * CraneHoursPerDay.Value;
 
-        /// <summary>
-        /// Traditional install working days: the GC's install weeks * working days of week.
-        /// </summary>
         public int? GetTotalWorkingDays(ProjectCalculation pc) => pc.GCSection.ExteriorSkinInstallDurationInWeeks.Value * pc.GCSection.WorkingDaysOfWeek.Value;
 
         private double? GetPrefabWorkingDays(ProjectCalculation pc) =>
             Div(pc.FactorySection.GetExpectedNumberOfPanels(pc), GetFieldInstallAverage()) + MobilizationAndDemobilizationDaysRequired.Value;
 
-        /// <summary>
-        /// Prefab install weeks.
-        /// </summary>
         public double? GetTotalFieldInstallWeeks(ProjectCalculation pc) => Div(GetPrefabWorkingDays(pc), pc.GCSection.WorkingDaysOfWeek.Value);
 
         public int? GetManhoursTraditionalInstall(ProjectCalculation pc) =>

@@ -5,9 +5,6 @@ using Portals.ObroLin.Core.Communication.Repositories;
 
 namespace Portals.ObroLin.Infrastructure.EntityFramework
 {
-    /// <summary>
-    /// Templates are the files EmailTemplates/&lt;name&gt;.html copied beside the program.
-    /// </summary>
     public class FileEmailTemplateRepository : IEmailTemplateRepository
     {
         public Task<string> GetByNameAsync(string name)

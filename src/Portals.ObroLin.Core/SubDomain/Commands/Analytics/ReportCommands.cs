@@ -45,9 +45,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Analytics
         }
     }
 
-    /// <summary>
-    /// False when there is no such report.
-    /// </summary>
     public class DeleteReportCommand : IRequest<bool>
     {
         public DeleteReportCommand(Guid id) => Id = id;

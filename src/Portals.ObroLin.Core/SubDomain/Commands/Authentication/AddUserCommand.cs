@@ -27,9 +27,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
         public bool IsCompanyAdmin { get; set; }
     }
 
-    /// <summary>
-    /// Creates the user without a password and emails an invitation whose link completes the registration.
-    /// </summary>
     public class AddUserCommandHandler : IRequestHandler<AddUserCommand, CommandResult>
     {
         private readonly ObroLinDbContext _context;

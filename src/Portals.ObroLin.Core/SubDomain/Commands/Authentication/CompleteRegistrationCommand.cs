@@ -23,9 +23,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
         public AddressDto Address { get; set; }
     }
 
-    /// <summary>
-    /// Uses the invitation's user, or creates it from the invitation, then links every invitation with that token to it.
-    /// </summary>
     public class CompleteRegistrationCommandHandler : IRequestHandler<CompleteRegistrationCommand, CommandResult>
     {
         private readonly ObroLinDbContext _context;

@@ -18,9 +18,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
         public string Email { get; set; }
     }
 
-    /// <summary>
-    /// Emails a link to auth/reset-password carrying Identity's reset code and the email.
-    /// </summary>
     public class SendForgotPasswordEmailCommandHandler : IRequestHandler<SendForgotPasswordEmailCommand, CommandResult>
     {
         private readonly UserManager<User> _userManager;

@@ -21,9 +21,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Authentication
         public bool IsCompanyAdmin { get; set; }
     }
 
-    /// <summary>
-    /// The user's roles become the given ones.
-    /// </summary>
     public class UpdateUserCommandHandler : IRequestHandler<UpdateUserCommand, CommandResult>
     {
         private readonly UserManager<User> _userManager;

@@ -19,9 +19,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Companies
         public Guid Id { get; }
     }
 
-    /// <summary>
-    /// Refused while users belong to the company.
-    /// </summary>
     public class DeleteCompanyCommandHandler : IRequestHandler<DeleteCompanyCommand, CommandResult>
     {
         private readonly ObroLinDbContext _context;

@@ -9,9 +9,6 @@ using Portals.ObroLin.Infrastructure.EntityFramework;
 
 namespace Portals.ObroLin.Core.SubDomain.Commands.EngineeringProposals
 {
-    /// <summary>
-    /// The work in progress: a line for each proposal in progress. Nothing is saved.
-    /// </summary>
     public class GenerateWIPCommand : IRequest<WorkInProgressDto>
     {
     }

@@ -28,9 +28,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Library
             _currentUserIdentity = currentUserIdentity;
         }
 
-        /// <summary>
-        /// Records the download (one row each time) and answers the item, whose FilePath the client fetches.
-        /// </summary>
         public async Task<DetailItem> Handle(DownloadDetailItemCommand request, CancellationToken cancellationToken)
         {
             var item = await _context.DetailItems.FindAsync(request.Id) ?? throw new UserException("Detail item not found");

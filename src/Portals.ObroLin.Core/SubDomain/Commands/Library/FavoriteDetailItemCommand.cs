@@ -29,9 +29,6 @@ namespace Portals.ObroLin.Core.SubDomain.Commands.Library
             _currentUserIdentity = currentUserIdentity;
         }
 
-        /// <summary>
-        /// An item already among the user's favorites stays there once.
-        /// </summary>
         public async Task<bool> Handle(FavoriteDetailItemCommand request, CancellationToken cancellationToken)
         {
             var item = await _context.DetailItems.FindAsync(request.Id) ?? throw new UserException("Detail item not found");

@@ -16,9 +16,6 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Authentication
             return new MiniUserDto {Id = user.Id, FirstName = user.FirstName, LastName = user.LastName, Email = user.Email, CompanyName = user.Company?.Name};
         }
 
-        /// <summary>
-        /// A person invited but not yet registered, shown from the invitation's details.
-        /// </summary>
         public static MiniUserDto FromUserInvitation(UserInvitation invitation)
         {
             return new MiniUserDto

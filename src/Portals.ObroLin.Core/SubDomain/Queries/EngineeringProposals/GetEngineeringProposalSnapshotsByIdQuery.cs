@@ -10,9 +10,6 @@ using Portals.ObroLin.Infrastructure.EntityFramework;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.EngineeringProposals
 {
-    /// <summary>
-    /// The proposal's saved states, oldest first, read from its AutoHistory rows.
-    /// </summary>
     public class GetEngineeringProposalSnapshotsByIdQuery : IRequest<List<EngineeringProposalDto>>
     {
         public GetEngineeringProposalSnapshotsByIdQuery(Guid id) => Id = id;

@@ -9,9 +9,6 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
         public string Term { get; set; }
         public Guid? CategoryId { get; set; }
 
-        /// <summary>
-        /// The items whose name contains Term and that are in CategoryId, each filter only when given.
-        /// </summary>
         public static IQueryable<DetailItem> Apply(IQueryable<DetailItem> items, FilterParams filter)
         {
             if (!string.IsNullOrEmpty(filter?.Term))

@@ -16,9 +16,6 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
         public FilterParams FilterParams { get; set; }
     }
 
-    /// <summary>
-    /// Also answers GetDownloadssQuery.
-    /// </summary>
     public class GetFavoritesQueryHandler : IRequestHandler<GetFavoritesQuery, List<DetailItem>>, IRequestHandler<GetDownloadssQuery, List<DetailItem>>
     {
         private readonly ObroLinDbContext _context;
@@ -37,9 +34,6 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
             return FilterParams.Apply(items, request.FilterParams).ToListAsync(cancellationToken);
         }
 
-        /// <summary>
-        /// The items the signed-in user downloaded, each once.
-        /// </summary>
         public Task<List<DetailItem>> Handle(GetDownloadssQuery request, CancellationToken cancellationToken)
         {
             var userId = Guid.Parse(_currentUserIdentity.User.Id);

@@ -10,17 +10,11 @@ using Portals.ObroLin.Infrastructure.EntityFramework;
 
 namespace Portals.ObroLin.Core.SubDomain.Queries.Products
 {
-    /// <summary>
-    /// The categories under ParentCategoryId; the top level ones when it is null.
-    /// </summary>
     public class GetProductCategoriesQuery : IRequest<List<ProductCategory>>
     {
         public Guid? ParentCategoryId { get; set; }
     }
 
-    /// <summary>
-    /// Also answers GetProductsQuery.
-    /// </summary>
     public class GetProductCategoriesQueryHandler : IRequestHandler<GetProductCategoriesQuery, List<ProductCategory>>, IRequestHandler<GetProductsQuery, List<Product>>
     {
         private readonly ObroLinDbContext _context;
