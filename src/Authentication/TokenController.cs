@@ -70,14 +70,14 @@ namespace Portals.ObroLin.API.Authentication
 
                     break;
                 case GrantType.UserImpersonation:
-                    if (_currentUserIdentity.User.IsAuthenticated)
+                    if (_currentUserIdentity.User.IsAuthenticated && _currentUserIdentity.HasAnyRole("admin"))
                     {
                         var impersonateUser = await _userManager.FindByIdAsync(model.ImpersonatedUserId.ToString());
                         if (impersonateUser==null)
                         {
                             return NotFound();
                         }
-                        var result = await GetTokenForUser(impersonateUser, model.RememberMe, model.ImperosnatingEmail);
+                        var result = await GetTokenForUser(impersonateUser, model.RememberMe, _currentUserIdentity.User.Email);
 
                     
                         _logger.LogInformation("Created token for user {user} granted by UserImpersonation", impersonateUser);

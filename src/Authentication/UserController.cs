@@ -48,6 +48,7 @@ namespace Portals.ObroLin.API.Authentication
 
 
         [HttpGet("{id}")]
+        [Authorize]
         public async Task<IActionResult> GetUserById(Guid id)
         {
             var user = await _userRepository.GetSingleOrDefaultAsync(user => user.Id == id);
@@ -74,7 +75,7 @@ namespace Portals.ObroLin.API.Authentication
             if (result.IsFailure)
             {
                 result.Errors.ToList().ForEach(e => ModelState.AddModelError("", e));
-                return UnprocessableEntity();
+                return UnprocessableEntity(ModelState);
             }
 
             return Ok(result);
@@ -88,7 +89,7 @@ namespace Portals.ObroLin.API.Authentication
             if (result.IsFailure)
             {
                 result.Errors.ToList().ForEach(e => ModelState.AddModelError("", e));
-                return UnprocessableEntity();
+                return UnprocessableEntity(ModelState);
             }
 
             return Ok(result);
@@ -114,30 +115,34 @@ namespace Portals.ObroLin.API.Authentication
             }
 
             identityResult.Errors.ToList().ForEach(e => ModelState.AddModelError(e.Code, e.Description));
-            return Ok();
+            return identityResult.Succeeded ? Ok() : UnprocessableEntity(ModelState);
         }
         
         [HttpPut("{id}/admin-update")]
+        [AuthorizeRoles("admin")]
         public async Task<IActionResult> UpdateUserByAdmin(Guid id, [FromBody] UpdateUserCommand command)
         {
+            command.Id = id;
             CommandResult result = await _mediator.Send(command);
 
             if (result.IsFailure)
             {
                 result.Errors.ToList().ForEach(e => ModelState.AddModelError("", e));
-                return UnprocessableEntity();
+                return UnprocessableEntity(ModelState);
             }
 
             return Ok(result);
         }
 
         [HttpPut("{id}/deactivate")]
+        [AuthorizeRoles("admin")]
         public async Task<IActionResult> DeactivateUser(Guid id)
         {
             CommandResult result = await _mediator.Send(new DeactivateUserCommand(id));
             return Ok(result);
         }
         [HttpPut("{id}/activate")]
+        [AuthorizeRoles("admin")]
         public async Task<IActionResult> ActivateUser(Guid id)
         {
             CommandResult result = await _mediator.Send(new ActivateUserCommand(id));
@@ -152,7 +157,7 @@ namespace Portals.ObroLin.API.Authentication
             if (result.IsFailure)
             {
                 result.Errors.ToList().ForEach(e => ModelState.AddModelError("", e));
-                return UnprocessableEntity();
+                return UnprocessableEntity(ModelState);
             }
 
             return Ok(result);
@@ -170,9 +175,14 @@ namespace Portals.ObroLin.API.Authentication
         public async Task<IActionResult> SendResetPasswordEmail([FromBody] ResetPasswordModel model)
         {
             User user = await _userManager.FindByEmailAsync(model.Email);
+            if (user == null)
+            {
+                return NotFound();
+            }
+
             IdentityResult result = await _userManager.ResetPasswordAsync(user, model.Code, model.Password);
             result.Errors.ToList().ForEach(e => ModelState.AddModelError(e.Code, e.Description));
-            return Ok();
+            return result.Succeeded ? Ok() : UnprocessableEntity(ModelState);
         }
 
 

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Portals.ObroLin.Core.Companies.Entities;
 using MediatR;
 using Microsoft.AspNetCore.Mvc;
+using Portals.ObroLin.API.Infrastructure.Filters;
 using Portals.ObroLin.Core.SubDomain.Commands.Companies;
 using Portals.ObroLin.Core.SubDomain.Queries.Companies;
 using Portals.ObroLin.SharedKernel.Domain.CQRS;
@@ -20,6 +21,7 @@ namespace Portals.ObroLin.API.Companies
             _mediator = mediator;
         }
         [HttpPost]
+        [AuthorizeRoles("admin")]
         public async Task<IActionResult> Create([FromBody] AddCompanyCommand model)
         {
          
@@ -27,6 +29,7 @@ namespace Portals.ObroLin.API.Companies
             return Ok(model);
         }
         [HttpPut("{id}")]
+        [AuthorizeRoles("admin")]
         public async Task<IActionResult> Update(Guid id, [FromBody]EditCompanyCommand command)
         {
             command.Id = id;
@@ -46,13 +49,14 @@ namespace Portals.ObroLin.API.Companies
             return Ok(result);
         }
         [HttpDelete("{id}")]
+        [AuthorizeRoles("admin")]
         public async Task<IActionResult> Delete(Guid id)
         {
             var result = await _mediator.Send(new DeleteCompanyCommand(id));
             if (result.IsFailure)
             {
                 result.Errors.ToList().ForEach(e => ModelState.AddModelError("", e));
-            
+                return UnprocessableEntity(result);
             }
             return Ok(result);
         }

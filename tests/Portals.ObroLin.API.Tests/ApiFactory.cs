@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
@@ -50,6 +51,14 @@ namespace Portals.ObroLin.API.Tests
         }
 
         public async Task<HttpClient> SignInNewUserAsync() => await SignInAsync((await CreateUserAsync()).Email, Password);
+
+        public async Task AssertRefusedAsync(params string[] calls)
+        {
+            foreach (var call in calls.Select(c => c.Split(' ')))
+            {
+                Assert.Equal(HttpStatusCode.Unauthorized, (await CreateClient().SendAsync(new HttpRequestMessage(new HttpMethod(call[0]), call[1]))).StatusCode);
+            }
+        }
 
         public static async Task<string> MailAsync(string to, string pattern)
         {

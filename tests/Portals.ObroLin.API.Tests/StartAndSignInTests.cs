@@ -57,10 +57,11 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal(ApiFactory.AdminEmail, Read(await Token(admin, new {grantType = 2})).Claims.First(c => c.Type.EndsWith("emailaddress")).Value);
 
             var user = await _factory.CreateUserAsync();
-            var impersonated = await Token(admin, new {grantType = 3, impersonatedUserId = user.Id, imperosnatingEmail = ApiFactory.AdminEmail});
+            var impersonated = await Token(admin, new {grantType = 3, impersonatedUserId = user.Id, imperosnatingEmail = user.Email});
             Assert.True(impersonated.GetProperty("is_impersonate").GetBoolean());
             Assert.Equal(user.Id.ToString(), Read(impersonated).Claims.First(c => c.Type == "user_id").Value);
             Assert.Equal(HttpStatusCode.NotFound, (await admin.PostAsJsonAsync("api/Token", new {grantType = 3, impersonatedUserId = Guid.NewGuid()})).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await (await _factory.SignInNewUserAsync()).PostAsJsonAsync("api/Token", new {grantType = 3, impersonatedUserId = user.Id})).StatusCode);
 
             admin.DefaultRequestHeaders.Authorization = new("Bearer", impersonated.GetProperty("access_token").GetString());
             var back = await Token(admin, new {grantType = 4});

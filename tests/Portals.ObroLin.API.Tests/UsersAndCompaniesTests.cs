@@ -72,13 +72,15 @@ namespace Portals.ObroLin.API.Tests
             var (id, token) = await Invite(admin, email);
             await Complete(token);
             var user = await _factory.SignInAsync(email, Pw);
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, (await user.PutAsJsonAsync($"api/user/{id}", new {password = Pw, oldPassword = "x"})).StatusCode);
             await user.PutAsJsonAsync($"api/user/{id}", new {firstName = "New", lastName = "Name", password = "N3wPass!", oldPassword = Pw});
             await _factory.SignInAsync(email, "N3wPass!");
             Assert.Equal("New", (await Get(admin, $"api/user/{id}")).GetProperty("firstName").GetString());
 
-            await admin.PutAsJsonAsync($"api/user/{id}/admin-update", new {id, firstName = "Adm", lastName = "L", roles = new[] {"admin"}, isInvestor = true});
+            await admin.PutAsJsonAsync($"api/user/{id}/admin-update", new {firstName = "Adm", lastName = "L", roles = new[] {"admin"}, isInvestor = true});
             Assert.Equal("[\"admin\"]", (await Get(admin, $"api/user/{id}")).GetProperty("roles").GetRawText());
-            Assert.Equal(HttpStatusCode.UnprocessableEntity, (await admin.PutAsJsonAsync($"api/user/{id}/admin-update", new {id = Guid.NewGuid()})).StatusCode);
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, (await admin.PutAsJsonAsync($"api/user/{Guid.NewGuid()}/admin-update", new { })).StatusCode);
+            await _factory.AssertRefusedAsync($"GET api/user/{id}", $"PUT api/user/{id}/admin-update", $"PUT api/user/{id}/deactivate", $"PUT api/user/{id}/activate");
 
             await admin.PutAsync($"api/user/{id}/deactivate", null);
             Assert.Equal(HttpStatusCode.Unauthorized, (await admin.PostAsJsonAsync("api/Token", new {grantType = 1, email, password = "N3wPass!"})).StatusCode);
@@ -98,7 +100,10 @@ namespace Portals.ObroLin.API.Tests
 
             await admin.PutAsJsonAsync("api/user/forgot-password", new {email});
             var code = await ApiFactory.MailAsync(email, "reset-password\\?code=([^&]+)&email=");
-            await admin.PutAsJsonAsync("api/user/reset-password", new {email, code, password = "Reset0pw!", confirmPassword = "Reset0pw!"});
+            async Task<HttpStatusCode> Reset(string email, string code) => (await admin.PutAsJsonAsync("api/user/reset-password", new {email, code, password = "Reset0pw!"})).StatusCode;
+            Assert.Equal(HttpStatusCode.NotFound, await Reset(NewEmail(), code));
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, await Reset(email, "x"));
+            Assert.Equal(HttpStatusCode.OK, await Reset(email, code));
             await _factory.SignInAsync(email, "Reset0pw!");
         }
 
@@ -122,6 +127,7 @@ namespace Portals.ObroLin.API.Tests
             id = Assert.Single(await Find(0)).GetProperty("id").GetGuid();
             Assert.True((await Delete(id)).GetProperty("isSuccess").GetBoolean());
             Assert.Empty(await Find(0));
+            await _factory.AssertRefusedAsync("POST api/companies", $"PUT api/companies/{id}", $"DELETE api/companies/{id}");
         }
     }
 }

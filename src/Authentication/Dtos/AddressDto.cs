@@ -13,7 +13,7 @@ namespace Portals.ObroLin.API.Authentication.Dtos
         public Region Country { get; set; }
         public int StateId { get; set; }
         public Region State { get; set; }
-        private string CityName { get; set; }
+        public string CityName { get; set; }
         public string ZipCode { get; set; }
     }
 }
