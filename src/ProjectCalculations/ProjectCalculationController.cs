@@ -167,7 +167,11 @@ namespace Portals.ObroLin.API.ProjectCalculations
             var currentUser = await _userManager.FindByIdAsync(_currentUserIdentity.User.Id);
             var isCurrentUserAdmin = _currentUserIdentity.HasAnyRole("admin");
             var pc = await _repository.GetByIdAsync(id);
-            if (pc != null && !CanView(pc, currentUser, isCurrentUserAdmin))
+            if (pc == null)
+            {
+                return NotFound();
+            }
+            if (!CanView(pc, currentUser, isCurrentUserAdmin))
             {
                 return Unauthorized();
             }
@@ -240,13 +244,13 @@ namespace Portals.ObroLin.API.ProjectCalculations
             var pc = ProjectCalculation.GetEmpty(bluePrints);
             pc.ProjectName = pcInput.ProjectName;
             pc.Creator = currentUser;
-            pc.OwnerInfo = pcInput.OwnerSection.Ownership == SectionOwnership.Other
+            pc.OwnerInfo = pcInput.OwnerSection?.Ownership == SectionOwnership.Other
                 ? null
                 : pcInput.OwnerInfo;
-            pc.GCInfo = pcInput.GCSection.Ownership == SectionOwnership.Other
+            pc.GCInfo = pcInput.GCSection?.Ownership == SectionOwnership.Other
                 ? null
                 : pcInput.GCInfo;
-            pc.FactoryInfo = pcInput.FactorySection.Ownership == SectionOwnership.Other
+            pc.FactoryInfo = pcInput.FactorySection?.Ownership == SectionOwnership.Other
                 ? null
                 : pcInput.FactoryInfo;
             pc.OwnerSection.Update(pcInput.OwnerSection, ProjectCalculationActors.Creator);
@@ -277,6 +281,14 @@ namespace Portals.ObroLin.API.ProjectCalculations
             var currentUser = await _userManager.FindByIdAsync(_currentUserIdentity.User.Id);
             var isCurrentUserAdmin = _currentUserIdentity.HasAnyRole("admin");
             var pc = await _repository.GetByIdAsync(id);
+            if (pc == null)
+            {
+                return NotFound();
+            }
+            if (!CanView(pc, currentUser, isCurrentUserAdmin))
+            {
+                return Unauthorized();
+            }
             var currentActor = GetCurrentActor(currentUser, pc, isCurrentUserAdmin);
             var isAdminOrCreator = isCurrentUserAdmin || pc.IsCreatorUser(currentUser);
             bool ownerHasNewUser = false, gcHasNewUser = false, factoryHasNewUser = false;
@@ -389,7 +401,7 @@ namespace Portals.ObroLin.API.ProjectCalculations
                 _projectCalculationUsersRepository.DeleteRange(projectCalculationUsers);
                 _repository.Delete(pc); 
                 await _unitOfWork.SaveChangesAsync();
-                _logger.LogInformation("Deleted project calculation with data: {data}", logData);
+                _logger.LogInformation("Deleted project calculation with data: {@data}", logData);
                 return Ok();
             }
             return Unauthorized();

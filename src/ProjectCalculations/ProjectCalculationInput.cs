@@ -38,25 +38,19 @@ namespace Portals.ObroLin.API.ProjectCalculations
                 .When(c => c.IsFullSubmission)
                 .WithMessage("Project name is required.");
 
-            // OwnerSection must be present, because its Ownership is read even when the email
-            // check is false.
             this.RuleFor(_ => _.OwnerInfo)
                 .SetValidator(new ProjectCalculationUserValidator())
-                .When(c => (c.IsFullSubmission || c.OwnerInfo?.Email != null) && c.OwnerSection.Ownership != SectionOwnership.Reference)
+                .When(c => (c.IsFullSubmission || c.OwnerInfo?.Email != null) && c.OwnerSection?.Ownership != SectionOwnership.Reference)
                 .WithMessage("Incomplete Owner info");
 
-            // GCSection must be present, because its Ownership is read even when the email check
-            // is false.
             this.RuleFor(_ => _.GCInfo)
                 .SetValidator(new ProjectCalculationUserValidator())
-                .When(c => (c.IsFullSubmission || c.GCInfo?.Email != null) && c.GCSection.Ownership != SectionOwnership.Reference)
+                .When(c => (c.IsFullSubmission || c.GCInfo?.Email != null) && c.GCSection?.Ownership != SectionOwnership.Reference)
                 .WithMessage("Incomplete GC info");
 
-            // FactorySection must be present, because its Ownership is read even when the email
-            // check is false.
             this.RuleFor(_ => _.FactoryInfo)
                 .SetValidator(new ProjectCalculationUserValidator())
-                .When(c => (c.IsFullSubmission || c.FactoryInfo?.Email != null) && c.FactorySection.Ownership != SectionOwnership.Reference)
+                .When(c => (c.IsFullSubmission || c.FactoryInfo?.Email != null) && c.FactorySection?.Ownership != SectionOwnership.Reference)
                 .WithMessage("Incomplete Factory info");
         }
     }

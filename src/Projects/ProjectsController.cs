@@ -68,6 +68,11 @@ namespace Portals.ObroLin.API.Projects
             }).ToArray();
 
             var project = await context.Projects.Include(p => p.AssignedTo).Include(p => p.OtherAssignees).FirstOrDefaultAsync(p => p.Id == c.Id);
+            if (project == null)
+            {
+                return NotFound();
+            }
+
             var user = await context.Users.FindAsync(c.UserId);
 
             project.UpdateValues(c.FirstName, c.LastName, c.Email, c.CompanyName, c.ProjectName, c.Phone, c.Status, c.IframeCode1, c.IframeCode2, c.IframeCode3, c.Value, c.PanelTicketDirectoryIFrame, user, otherAssignees);

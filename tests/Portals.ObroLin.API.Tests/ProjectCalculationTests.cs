@@ -110,6 +110,7 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal(invitation.Token, await ApiFactory.MailAsync(email, "auth/complete-registration/(\\w+)"));
             Assert.Equal(937900m, InScope(c => c.ProjectCalculations.Find(id).CalculationResult.TotalCostSaving));
             Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsJsonAsync("api/project-calc", Input(("isFullSubmission", true)))).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, (await admin.PostAsJsonAsync("api/project-calc", new {projectName = "P", isFullSubmission = true})).StatusCode);
         }
 
         [Fact]
@@ -127,6 +128,7 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal("--+", Visible(await Listed(factoryClient)));
             Assert.Equal(JsonValueKind.Undefined, (await Listed(stranger)).ValueKind);
             Assert.Equal(HttpStatusCode.Unauthorized, (await stranger.GetAsync($"api/project-calc/{id}")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await stranger.PutAsJsonAsync($"api/project-calc/{id}", new {projectName = "S", isFullSubmission = true})).StatusCode);
         }
 
         [Fact]

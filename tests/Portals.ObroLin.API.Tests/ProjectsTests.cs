@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text.Json;
@@ -65,6 +66,7 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal(JsonValueKind.Null, project.GetProperty("assignedTo").ValueKind);
             Assert.Equal(kept.GetProperty("id").GetGuid(), Others(project).Single(a => a.GetProperty("firstName").GetString() == "Renamed").GetProperty("id").GetGuid());
             Assert.Equal(new[] {"Added", "Renamed"}, Others(project).Select(a => a.GetProperty("firstName").GetString()).Order());
+            Assert.Equal(HttpStatusCode.NotFound, (await client.PutAsJsonAsync($"api/projects/{Guid.NewGuid()}", new {otherAssignees = others})).StatusCode);
         }
 
         [Fact]
