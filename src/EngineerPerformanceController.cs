@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using MediatR;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Portals.ObroLin.Core.SubDomain.Queries.Dashboards.EngineerPerformance;
 
@@ -17,6 +18,7 @@ namespace Portals.ObroLin.API
         }
 
         [HttpGet]
+        [Authorize]
         public async Task<IActionResult> Get(Guid organizationId)
         {
             var result = await _mediator.Send(new Get.Query(organizationId));

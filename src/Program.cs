@@ -65,7 +65,7 @@ var app = builder.Build();
 await Seed(app);
 
 app.UseMiddleware<LogExceptionMiddleware>();
-app.UseStaticFiles();
+app.UseStaticFiles(new StaticFileOptions {OnPrepareResponse = context => context.Context.Response.Headers.ContentDisposition = "attachment"});
 app.UseAuthentication();
 app.UseAuthorization();
 app.MapControllers();

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using MediatR;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Portals.ObroLin.Core.SubDomain.Commands.Library;
 using Portals.ObroLin.Core.SubDomain.Queries.Library;
@@ -27,6 +28,7 @@ namespace Portals.ObroLin.API.DetailLibrary
         }
 
         [HttpPost]
+        [Authorize]
         public async Task<IActionResult> Create([FromBody] AddCategoryCommand model)
         {
             var result = await _mediator.Send(model);
@@ -34,6 +36,7 @@ namespace Portals.ObroLin.API.DetailLibrary
         }
 
         [HttpPut("{id}")]
+        [Authorize]
         public async Task<IActionResult> Update(Guid id, [FromBody] EditCategoryCommand command)
         {
             command.Id = id;
@@ -43,6 +46,7 @@ namespace Portals.ObroLin.API.DetailLibrary
         }
 
         [HttpDelete("{id}")]
+        [Authorize]
         public async Task<IActionResult> Delete(Guid id)
         {
             var command = new DeleteCategoryCommand(id);

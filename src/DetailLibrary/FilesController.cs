@@ -8,6 +8,7 @@ namespace Portals.ObroLin.API.DetailLibrary
     public class FilesController : Controller
     {
         [HttpPost]
+        [Microsoft.AspNetCore.Authorization.Authorize]
         public async Task<IActionResult> UploadFile(Microsoft.AspNetCore.Http.IFormFile file)
         {
             if (file == null || file.Length == 0)

@@ -56,6 +56,7 @@ namespace Portals.ObroLin.API.EngineeringProposals
         }
 
         [HttpPost("wip")]
+        [Authorize]
         public async Task<IActionResult> GenerateWIP([FromBody] GenerateWIPCommand command)
         {
             var result = await _mediator.Send(command);
@@ -64,6 +65,7 @@ namespace Portals.ObroLin.API.EngineeringProposals
         }
 
         [HttpPut("{id}")]
+        [Authorize]
         public async Task<IActionResult> Update(Guid id, [FromBody] UpdateEngineeringProposalCommand command)
         {
             command.Id = id;

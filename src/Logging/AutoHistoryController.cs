@@ -18,7 +18,7 @@ namespace Portals.ObroLin.API.Logging
 
         [HttpGet]
         [AuthorizeRoles("admin")]
-        public async Task<IActionResult> GetAutoHistory([FromBody] GetAutoHistoryQuery query)
+        public async Task<IActionResult> GetAutoHistory([FromQuery] GetAutoHistoryQuery query)
         {
             var result = await _mediator.Send(query);
 

@@ -36,6 +36,7 @@ namespace Portals.ObroLin.API.ProductQuotes
         }
         
         [HttpPut("{id}")]
+        [Authorize]
         public async Task<IActionResult> Update(Guid id, [FromBody] UpdateProductQuoteCommand command)
         {
             command.Id = id;

@@ -45,6 +45,7 @@ namespace Portals.ObroLin.API.Tests
             Assert.Equal("Tower", (await admin.GetFromJsonAsync<JsonElement>($"api/engineering-proposals/{id}")).GetProperty("projectName").GetString());
             await admin.PutAsJsonAsync($"api/engineering-proposals/{id}", new {projectName = "Tower B", value = 20});
             Assert.Equal(20, (await admin.GetFromJsonAsync<JsonElement>($"api/engineering-proposals/{id}")).GetProperty("value").GetDecimal());
+            await _factory.AssertRefusedAsync($"PUT api/engineering-proposals/{id}", "POST api/engineering-proposals/wip", "GET api/engineer-performance");
 
             var user = await _factory.SignInNewUserAsync();
             Assert.Equal(HttpStatusCode.Forbidden, (await user.PutAsJsonAsync($"api/engineering-proposals/{id}/status", new {status = 2})).StatusCode);
@@ -60,7 +61,7 @@ namespace Portals.ObroLin.API.Tests
         {
             var project = $"WIP {Guid.NewGuid():N}";
             await Create(project, 7.5m, (await _factory.CreateUserAsync()).Id, 1);
-            var client = _factory.CreateClient();
+            var client = await _factory.SignInAsync();
             var wip = await (await client.PostAsJsonAsync("api/engineering-proposals/wip", new { })).Content.ReadFromJsonAsync<JsonElement>();
             var lines = wip.GetProperty("lines").EnumerateArray().ToList();
             Assert.Contains(lines, l => l.GetProperty("projectName").GetString() == project && l.GetProperty("engineer").GetString() == "F L");
@@ -91,7 +92,7 @@ namespace Portals.ObroLin.API.Tests
             await Create("P2", 2, first.Id, 2);
             await Create("P3", 4, second.Id, 1);
 
-            var rows = await _factory.CreateClient().GetFromJsonAsync<JsonElement[]>($"api/engineer-performance?organizationId={company.Id}");
+            var rows = await (await _factory.SignInAsync()).GetFromJsonAsync<JsonElement[]>($"api/engineer-performance?organizationId={company.Id}");
             var row = rows.Single(r => r.GetProperty("engineer").GetProperty("id").GetGuid() == first.Id);
             Assert.Equal(2, rows.Length);
             Assert.Equal(2, row.GetProperty("totalProposals").GetInt32());

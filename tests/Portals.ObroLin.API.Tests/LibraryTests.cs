@@ -30,12 +30,13 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task CategoriesCrud()
         {
-            var client = _factory.CreateClient();
+            var client = await _factory.SignInAsync();
             var name = Guid.NewGuid().ToString();
             await client.PostAsJsonAsync("api/categories", new {name});
             var id = Id((await Get(client, "api/categories")).Single(c => c.GetProperty("name").GetString() == name));
             await client.PutAsJsonAsync($"api/categories/{id}", new {name = name + "x"});
             Assert.Equal(name + "x", (await Get(client, "api/categories")).Single(c => Id(c) == id).GetProperty("name").GetString());
+            await _factory.AssertRefusedAsync("POST api/categories", $"PUT api/categories/{id}", $"DELETE api/categories/{id}");
             await client.DeleteAsync($"api/categories/{id}");
             Assert.DoesNotContain(await Get(client, "api/categories"), c => Id(c) == id);
         }

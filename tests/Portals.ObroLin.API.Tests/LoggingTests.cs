@@ -20,12 +20,7 @@ namespace Portals.ObroLin.API.Tests
 
         public LoggingTests(ApiFactory factory) => _factory = factory;
 
-        private static async Task<JsonElement> History(HttpClient client, object filters)
-        {
-            var response = await client.SendAsync(new HttpRequestMessage(HttpMethod.Get, "api/auto-history") {Content = JsonContent.Create(filters)});
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            return await response.Content.ReadFromJsonAsync<JsonElement>();
-        }
+        private static Task<JsonElement> History(HttpClient client, string filters) => client.GetFromJsonAsync<JsonElement>("api/auto-history?" + filters);
 
         [Fact]
         public async Task TodayLogsForAdminOnly()
@@ -35,6 +30,7 @@ namespace Portals.ObroLin.API.Tests
 
             var client = await _factory.SignInNewUserAsync();
             Assert.Equal(HttpStatusCode.Forbidden, (await client.GetAsync("api/logs")).StatusCode);
+            Assert.Contains("\"success\":false", await (await admin.PutAsJsonAsync($"api/companies/{Guid.NewGuid()}", new { })).Content.ReadAsStringAsync());
             File.Delete($"logs/log-{DateTime.Now:yyyyMMdd}.txt");
             Assert.Empty(await admin.GetFromJsonAsync<string[]>("api/logs"));
         }
@@ -54,13 +50,13 @@ namespace Portals.ObroLin.API.Tests
 
             var admin = await _factory.SignInAsync();
             await admin.PutAsync($"api/tracker/project/{company.Id}", null);
-            var rows = (await History(admin, new {tableName = "Companies", rowId = company.Id})).EnumerateArray().ToList();
+            var rows = (await History(admin, $"tableName=Companies&rowId={company.Id}")).EnumerateArray().ToList();
             Assert.Equal(new[] {2, 3, 4}, rows.Select(row => row.GetProperty("kind").GetInt32()));
             Assert.Contains("History 2", rows[1].GetProperty("changed").GetString());
-            Assert.Empty((await History(admin, new {tableName = "ProjectViews"})).EnumerateArray());
-            Assert.True((await History(admin, new { })).GetArrayLength() >= 3);
+            Assert.Empty((await History(admin, "tableName=ProjectViews")).EnumerateArray());
+            Assert.True((await History(admin, "")).GetArrayLength() >= 3);
             var user = await _factory.CreateUserAsync();
-            var changed = (await History(admin, new {tableName = "AspNetUsers", rowId = user.Id}))[0].GetProperty("changed").GetString();
+            var changed = (await History(admin, $"tableName=AspNetUsers&rowId={user.Id}"))[0].GetProperty("changed").GetString();
             Assert.Contains(user.Email, changed);
             Assert.DoesNotContain("PasswordHash", changed);
         }

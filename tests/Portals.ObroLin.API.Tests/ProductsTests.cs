@@ -47,7 +47,7 @@ namespace Portals.ObroLin.API.Tests
             var anonymous = _factory.CreateClient();
             var response = await anonymous.PostAsJsonAsync("api/product-quotes", new {productId = Guid.NewGuid(), projectName = "Q", value = 5m});
             var id = await response.Content.ReadFromJsonAsync<Guid>();
-            Assert.Equal(HttpStatusCode.Unauthorized, (await anonymous.GetAsync("api/product-quotes")).StatusCode);
+            await _factory.AssertRefusedAsync("GET api/product-quotes", $"PUT api/product-quotes/{id}");
 
             var admin = await _factory.SignInAsync();
             await admin.PutAsJsonAsync($"api/product-quotes/{id}", new {projectName = "R", value = 7.5m});

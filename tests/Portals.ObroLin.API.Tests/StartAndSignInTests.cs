@@ -87,13 +87,16 @@ namespace Portals.ObroLin.API.Tests
         [Fact]
         public async Task FrontEndConfigAndFiles()
         {
-            var client = _factory.CreateClient();
+            var client = await _factory.SignInAsync();
             Assert.True((await client.GetFromJsonAsync<JsonElement>("api/front-end-config")).GetProperty("enableProjectCalculation").GetBoolean());
 
             var form = new MultipartFormDataContent {{new StringContent("detail drawing"), "file", "drawing.txt"}};
             var uploaded = await (await client.PostAsync("api/files", form)).Content.ReadFromJsonAsync<JsonElement>();
             Assert.Equal(".txt", uploaded.GetProperty("fileType").GetString());
-            Assert.Equal("detail drawing", await client.GetStringAsync("/" + uploaded.GetProperty("filePath").GetString()));
+            var served = (await client.GetAsync("/" + uploaded.GetProperty("filePath").GetString())).Content;
+            Assert.Equal("detail drawing", await served.ReadAsStringAsync());
+            Assert.Equal("attachment", served.Headers.ContentDisposition.DispositionType);
+            await _factory.AssertRefusedAsync("POST api/files");
             Assert.Equal("file not selected", await (await client.PostAsync("api/files", new MultipartFormDataContent {{new StringContent("x"), "note"}})).Content.ReadAsStringAsync());
         }
 
