@@ -191,7 +191,11 @@ namespace Portals.ObroLin.API.ProjectCalculations
             if (isNotEmpty)
             {
                 pc = await _repository.GetByIdAsync(pcInput.Id.Value);
-                if (pc != null && !CanView(pc, currentUser, isCurrentUserAdmin))
+                if (pc == null)
+                {
+                    return NotFound();
+                }
+                if (!CanView(pc, currentUser, isCurrentUserAdmin))
                 {
                     return Unauthorized();
                 }
@@ -356,6 +360,10 @@ namespace Portals.ObroLin.API.ProjectCalculations
             var currentUser = await _userManager.FindByIdAsync(_currentUserIdentity.User.Id);
             var isCurrentUserAdmin = _currentUserIdentity.HasAnyRole("admin");
             var pc = await _repository.GetByIdAsync(id);
+            if (pc == null)
+            {
+                return NotFound();
+            }
             var hasPermission = isCurrentUserAdmin || pc.IsCreatorUser(currentUser);
             if (hasPermission)
             {
@@ -372,6 +380,10 @@ namespace Portals.ObroLin.API.ProjectCalculations
             var currentUser = await _userManager.FindByIdAsync(_currentUserIdentity.User.Id);
             var isCurrentUserAdmin = _currentUserIdentity.HasAnyRole("admin");
             var pc = await _repository.GetByIdAsync(id);
+            if (pc == null)
+            {
+                return NotFound();
+            }
             var hasPermission = isCurrentUserAdmin || pc.IsCreatorUser(currentUser);
             if (hasPermission)
             {
