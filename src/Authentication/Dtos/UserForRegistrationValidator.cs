@@ -1,12 +1,9 @@
-using System.ComponentModel.DataAnnotations;
 using System.Threading;
 using System.Threading.Tasks;
 using FluentValidation;
 using Microsoft.AspNetCore.Identity;
-using Microsoft.AspNetCore.Mvc;
 using Portals.ObroLin.Core.Authentication.Entities;
 using Portals.ObroLin.SharedKernel.Authentication;
-using Portals.ObroLin.SharedKernel.Configuration;
 
 namespace Portals.ObroLin.API.Authentication.Dtos
 {
@@ -51,33 +48,5 @@ namespace Portals.ObroLin.API.Authentication.Dtos
         public string LastName { get; set; }
         public string Password { get; set; }
         public string OldPassword { get; set; }
-    }
-}
-
-namespace Portals.ObroLin.API.Application
-{
-    [Route("api/front-end-config")]
-    public class ConfigurationController : Controller
-    {
-        private readonly FrontEndConfiguration _configuration;
-
-        public ConfigurationController(
-            FrontEndConfiguration configuration)
-        {
-            _configuration = configuration;
-        }
-
-        [HttpGet]
-        public IActionResult GetConfiguration()
-        {
-            return Ok(_configuration);
-        }
-    }
-
-    [ApplicationConfiguration("FrontEnd")]
-    public class FrontEndConfiguration : ValidatableConfiguration
-    {
-        [Required]
-        public bool EnableProjectCalculation { get; set; }
     }
 }
