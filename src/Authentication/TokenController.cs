@@ -127,7 +127,7 @@ namespace Portals.ObroLin.API.Authentication
 
             var token = new JwtSecurityToken(issuer, audience, claims,
                 expires: DateTime.UtcNow + expiryTime,
-                signingCredentials: new SigningCredentials(_config.Jwt.GetSecurityKey(), "HS256"));
+                signingCredentials: new SigningCredentials(_config.Jwt.GetSecurityKey(), SecurityAlgorithms.HmacSha256));
 
             return new
             {
@@ -144,10 +144,10 @@ namespace Portals.ObroLin.API.Authentication
              
             {
                 new Claim("user_id", user.Id.ToString()),
-                new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/emailaddress", user.Email),
-                new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/name", user.UserName),
-                new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/givenname", user.FirstName),
-                new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/surname", user.LastName),
+                new Claim(ClaimTypes.Email, user.Email),
+                new Claim(ClaimTypes.Name, user.UserName),
+                new Claim(ClaimTypes.GivenName, user.FirstName),
+                new Claim(ClaimTypes.Surname, user.LastName),
                 new Claim("user_company", user.Company?.Id.ToString() ?? string.Empty),
                 new Claim("has_policy", user.IsPolicyAgreedOn.ToString())
             };
