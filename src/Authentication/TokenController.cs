@@ -62,7 +62,7 @@ namespace Portals.ObroLin.API.Authentication
                         user = await GetUserByEmailAsync(_currentUserIdentity.User.Email);
                         if (user != null)
                         {
-                            var result = await GetTokenForUser(user, model.RememberMe, _currentUserIdentity.User.ImersonatingEmail);
+                            var result = await GetTokenForUser(user, model.RememberMe, _currentUserIdentity.User.ImpersonatingEmail);
                             _logger.LogInformation("Created token for user {user} granted by token", UserForAccessRequest.FromDomain(user));
                             return Ok(result);
                         }
@@ -87,14 +87,14 @@ namespace Portals.ObroLin.API.Authentication
                 case GrantType.ExitImpersoation:
                     if (_currentUserIdentity.User.IsAuthenticated)
                     {
-                        var orginalUser = await _userManager.FindByEmailAsync(_currentUserIdentity.User.ImersonatingEmail);
-                        if (orginalUser == null)
+                        var originalUser = await _userManager.FindByEmailAsync(_currentUserIdentity.User.ImpersonatingEmail);
+                        if (originalUser == null)
                         {
                             return NotFound();
                         }
 
-                        var result = await GetTokenForUser(orginalUser, model.RememberMe, string.Empty);
-                        _logger.LogInformation("Created token for user {user} granted by UserImpersonation", orginalUser);
+                        var result = await GetTokenForUser(originalUser, model.RememberMe, string.Empty);
+                        _logger.LogInformation("Created token for user {user} granted by UserImpersonation", originalUser);
                         return Ok(result);
                     }
 

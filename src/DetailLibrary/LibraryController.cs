@@ -47,7 +47,7 @@ namespace Portals.ObroLin.API.DetailLibrary
         [HttpGet("downloads")]
         public async Task<IActionResult> GetDownloads([FromQuery] FilterParams filterParams = null)
         {
-            var query = new GetDownloadssQuery{FilterParams = filterParams};
+            var query = new GetDownloadsQuery{FilterParams = filterParams};
             var result = await _mediator.Send(query);
 
             return this.Ok(result);

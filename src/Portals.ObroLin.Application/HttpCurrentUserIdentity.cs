@@ -20,7 +20,7 @@ namespace Portals.ObroLin.Application
         {
             Id = Principal?.FindFirst("user_id")?.Value,
             Email = Principal?.FindFirst(ClaimTypes.Email)?.Value,
-            ImersonatingEmail = Principal?.FindFirst("impersonating_email")?.Value,
+            ImpersonatingEmail = Principal?.FindFirst("impersonating_email")?.Value,
             IsAuthenticated = Principal?.Identity?.IsAuthenticated == true
         };
 

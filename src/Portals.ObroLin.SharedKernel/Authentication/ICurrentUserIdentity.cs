@@ -16,7 +16,7 @@ namespace Portals.ObroLin.SharedKernel.Authentication
     {
         public string Id { get; set; }
         public string Email { get; set; }
-        public string ImersonatingEmail { get; set; }
+        public string ImpersonatingEmail { get; set; }
         public bool IsAuthenticated { get; set; }
     }
 }

@@ -16,7 +16,7 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
         public FilterParams FilterParams { get; set; }
     }
 
-    public class GetFavoritesQueryHandler : IRequestHandler<GetFavoritesQuery, List<DetailItem>>, IRequestHandler<GetDownloadssQuery, List<DetailItem>>
+    public class GetFavoritesQueryHandler : IRequestHandler<GetFavoritesQuery, List<DetailItem>>, IRequestHandler<GetDownloadsQuery, List<DetailItem>>
     {
         private readonly ObroLinDbContext _context;
         private readonly ICurrentUserIdentity _currentUserIdentity;
@@ -34,7 +34,7 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
             return FilterParams.Apply(items, request.FilterParams).ToListAsync(cancellationToken);
         }
 
-        public Task<List<DetailItem>> Handle(GetDownloadssQuery request, CancellationToken cancellationToken)
+        public Task<List<DetailItem>> Handle(GetDownloadsQuery request, CancellationToken cancellationToken)
         {
             var userId = Guid.Parse(_currentUserIdentity.User.Id);
             var items = _context.DetailItems.Where(item => _context.DetailItemDownloads.Any(d => d.DetailItemId == item.Id && d.UserId == userId));

@@ -7,7 +7,7 @@ namespace Portals.ObroLin.Core.SubDomain.Queries.Library
     /// <summary>
     /// Handled with GetFavoritesQuery.
     /// </summary>
-    public class GetDownloadssQuery : IRequest<List<DetailItem>>
+    public class GetDownloadsQuery : IRequest<List<DetailItem>>
     {
         public FilterParams FilterParams { get; set; }
     }
