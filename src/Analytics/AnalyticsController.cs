@@ -143,7 +143,7 @@ namespace Portals.ObroLin.API.Analytics
         /// </summary>
         /// <returns></returns>
         [HttpGet("product-quotes-overall")]
-        public async Task<IActionResult> GetPAnalyticsOverall()
+        public async Task<IActionResult> GetProductQuotesAnalyticsOverall()
         {
             var query = new GetOverallStatsQuery<ProductQuote, ProjectOverallDto>();
 
@@ -157,7 +157,7 @@ namespace Portals.ObroLin.API.Analytics
         /// </summary>
         /// <returns></returns>
         [HttpGet("product-quotes-charts")]
-        public async Task<IActionResult> GetPAnalyticsCharts()
+        public async Task<IActionResult> GetProductQuotesAnalyticsCharts()
         {
             var query = new GetAnalyticsChartQuery<ProductQuote, ProjectChartsDto>();
 

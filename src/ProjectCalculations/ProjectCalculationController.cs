@@ -263,10 +263,10 @@ namespace Portals.ObroLin.API.ProjectCalculations
             pc.SiteAndSubSection.Update(pcInput.SiteAndSubSection, ProjectCalculationActors.Creator);
             pc.OtherSection.Update(pcInput.OtherSection, ProjectCalculationActors.Creator);
 
-            var query = new CalculationResultDto(pc, 100);
+            var result = new CalculationResultDto(pc, 100);
 
-            pc.CalculationResult = new CalculationResult(query.TotalAnticipatedTimeSavings, query.TotalCostSaving,
-                query.TotalAcceleratedRevenue);
+            pc.CalculationResult = new CalculationResult(result.TotalAnticipatedTimeSavings, result.TotalCostSaving,
+                result.TotalAcceleratedRevenue);
 
             if (pcInput.IsFullSubmission)//if the user clicks "Email Calc for All Parties" 
             {                            // or "Submit Proforma for Your Project"
@@ -327,10 +327,10 @@ namespace Portals.ObroLin.API.ProjectCalculations
                 pc.UpdateResultParameters(pcInput.ResultParameters);
             }
 
-            var query = new CalculationResultDto(pc, pc.RealizationPercentage);
+            var result = new CalculationResultDto(pc, pc.RealizationPercentage);
 
-            pc.CalculationResult = new CalculationResult(query.TotalAnticipatedTimeSavings, query.TotalCostSaving,
-                query.TotalAcceleratedRevenue);
+            pc.CalculationResult = new CalculationResult(result.TotalAnticipatedTimeSavings, result.TotalCostSaving,
+                result.TotalAcceleratedRevenue);
 
             if (pcInput.IsFullSubmission)//if the user clicks "Email Calc for All Parties" 
             {                            // or "Submit Proforma for Your Project"
@@ -392,7 +392,7 @@ namespace Portals.ObroLin.API.ProjectCalculations
                 var factorySections = _dbContext.Set<FactorySection>();
                 var siteAndSubSections = _dbContext.Set<SiteAndSubSection>();
                 var otherSections = _dbContext.Set<OtherSection>();
-                var logData = new Thing(
+                var logData = new DeletionLogData(
                     id, 
                     _currentUserIdentity.User.Email, 
                     _currentUserIdentity.User.Id,
@@ -475,16 +475,16 @@ namespace Portals.ObroLin.API.ProjectCalculations
             }
         }
 
-        private class Thing
+        private class DeletionLogData
         {
-            public Thing(Guid projectCalculationId, string deletedBy, string deletedById, Actor owner, Actor gC,
+            public DeletionLogData(Guid projectCalculationId, string deletedBy, string deletedById, Actor owner, Actor gc,
                 Actor factory)
             {
                 ProjectCalculationId = projectCalculationId;
                 DeletedBy = deletedBy;
                 DeletedById = deletedById;
                 Owner = owner;
-                GC = gC;
+                GC = gc;
                 Factory = factory;
             }
 

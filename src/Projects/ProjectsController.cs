@@ -85,8 +85,8 @@ namespace Portals.ObroLin.API.Projects
         [HttpDelete("{id}")]
         public async Task<IActionResult> Delete(Guid id)
         {
-            var query = new DeleteProjectCommand(id);
-            var result = await _mediator.Send(query);
+            var command = new DeleteProjectCommand(id);
+            var result = await _mediator.Send(command);
 
             return Ok(result);
         }
