@@ -31,7 +31,7 @@ namespace Portals.ObroLin.API.DetailLibrary
         [Authorize]
         public async Task<IActionResult> Create([FromBody] AddCategoryCommand model)
         {
-            var result = await _mediator.Send(model);
+            await _mediator.Send(model);
             return this.Ok(model);
         }
 

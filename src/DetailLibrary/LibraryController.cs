@@ -22,7 +22,7 @@ namespace Portals.ObroLin.API.DetailLibrary
         [HttpPost]
         public async Task<IActionResult> Create([FromBody] AddDetailItemCommand model)
         {
-            var result = await _mediator.Send(model);
+            await _mediator.Send(model);
             return this.Ok(model);
         }
 

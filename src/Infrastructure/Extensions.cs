@@ -78,8 +78,7 @@ namespace Portals.ObroLin.API.Infrastructure
 
 		public static SymmetricSecurityKey GetSecurityKey(this JwtConfig jwt)
 		{
-			string key = jwt.Key;
-			return new SymmetricSecurityKey(Encoding.UTF8.GetBytes(key));
+			return new SymmetricSecurityKey(Encoding.UTF8.GetBytes(jwt.Key));
 		}
 
 		public static Task WriteResultAsync<TResult>(this HttpContext context, TResult result)

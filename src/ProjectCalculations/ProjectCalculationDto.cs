@@ -65,7 +65,7 @@ namespace Portals.ObroLin.API.ProjectCalculations
 
             // Site/sub, other sections and the result are built for every caller, unlike the three
             // party sections.
-            var dto = new ProjectCalculationDto()
+            return new ProjectCalculationDto()
             {
                 Id = pc.Id,
                 ProjectName = pc.ProjectName,
@@ -89,8 +89,6 @@ namespace Portals.ObroLin.API.ProjectCalculations
                 RealizationPercentage = pc.RealizationPercentage,
                 Status = isEmptyProjectCalculation ? ProjectCalculationStatus.FullyComplete : pc.Status
             };
-
-            return dto;
         }
 
       

@@ -51,7 +51,7 @@ namespace Portals.ObroLin.API.ProjectCalculations
         {
             var section = pc.SiteAndSubSection;
             
-            var dto = new SiteAndSubSectionDto
+            return new SiteAndSubSectionDto
             {
                AveWeatherDelayPerMonth = section.AveWeatherDelayPerMonth,
                 CostPerDumpster = section.CostPerDumpster,
@@ -96,8 +96,6 @@ namespace Portals.ObroLin.API.ProjectCalculations
                 TraditionalEstimatedCostPerSQFT = section.TraditionalEstimatedCostPerSQFT,
                 TrucksRequiredPer1000SQFTofExterior = section.TrucksRequiredPer1000SQFTofExterior
             };
-
-            return dto;
         }
     }
 }

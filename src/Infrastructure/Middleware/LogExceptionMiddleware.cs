@@ -29,9 +29,7 @@ namespace Portals.ObroLin.API.Infrastructure.Middleware
 			{
 				_logger.LogWarning(userException, "User Exception Thrown {userException}", userException);
 
-				var r = new {success = false, message = userException.Message};
-				
-				var result = new ObjectResult(r)
+				var result = new ObjectResult(new {success = false, message = userException.Message})
 				{
 					StatusCode = (int) HttpStatusCode.InternalServerError
 				};
