@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using FluentValidation;
 using FluentValidation.AspNetCore;
 using Microsoft.AspNetCore.Builder;
@@ -79,9 +78,12 @@ static async System.Threading.Tasks.Task Seed(WebApplication app)
     scope.ServiceProvider.GetRequiredService<ObroLinDbContext>().Database.EnsureCreated();
 
     var roleManager = scope.ServiceProvider.GetRequiredService<RoleManager<IdentityRole<Guid>>>();
-    foreach (var role in new[] {"admin", "product-lead-manager"}.Where(role => !roleManager.RoleExistsAsync(role).Result))
+    foreach (var role in new[] {"admin", "product-lead-manager"})
     {
-        await roleManager.CreateAsync(new IdentityRole<Guid>(role));
+        if (!await roleManager.RoleExistsAsync(role))
+        {
+            await roleManager.CreateAsync(new IdentityRole<Guid>(role));
+        }
     }
 
     var userManager = scope.ServiceProvider.GetRequiredService<UserManager<User>>();
